@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+public class ABVariableArrayFloat : ABVariableArray<float>
+{
+    public ABVariableArrayFloat(string name, float[] default_value) : base(name, default_value) {}
+
+    /// <summary>
+    /// An empty or null string gives DefaultValue itself. Entries that fail to parse become 0;
+    /// parsing follows the current culture.
+    /// </summary>
+    protected override float[] parse_values()
+    {
+        var str = UnparsedValue;
+        var parsed_value = DefaultValue;
+        if (!string.IsNullOrEmpty(str))
+        {
+            var val_substrings = str.Split(',');
+            parsed_value = new float[val_substrings.Length];
+            for (var i = 0; i < val_substrings.Length; ++i)
+            {
+                float.TryParse(val_substrings[i], out parsed_value[i]);
+            }
+        }
+        return parsed_value;
+    }
+}
