@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// The component the engine starts: its Start brings the SDK up in the order its parts depend on.
+/// A game puts it on one GameObject of its first scene.
+/// </summary>
+public class GameServicesStartup : MonoBehaviour
+{
+    private void Start()
+    {
+        Debug.Log("GameServicesStartup: starting the game services");
+
+        // Sessions: the first read creates the session object and counts this session.
+        SessionManager.OnApplicationPauseEvent += (new_session_on_resume) => Debug.Log("GameServicesStartup: application paused");
+        SessionManager.OnApplicationResumeEvent += (is_new_session) => Debug.Log("GameServicesStartup: application resumed, new session: " + is_new_session);
+        SessionManager.OnApplicationQuitEvent += () => Debug.Log("GameServicesStartup: application quit after " + SessionManager.TotalSecondsInGame + " seconds in game");
+        Debug.Log("GameServicesStartup: session " + SessionManager.get_num_sessions_played() + ", " + SessionManager.TotalSecondsInGame + " seconds in game so far");
+
+        // Coroutines of the plain-class managers run on this persistent object.
+        CoroutineManager.Instance.enabled = true;
+    }
+}

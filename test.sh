@@ -1,0 +1,12 @@
+#!/usr/bin/env bash
+# Builds the solution and runs every test; closes with "N passed, N failed".
+set -uo pipefail
+cd "$(dirname "$0")"
+log=$(mktemp)
+dotnet test GameServices.sln 2>&1 | tee "$log"
+status=${PIPESTATUS[0]}
+passed=$(grep -oE 'Passed: +[0-9]+' "$log" | awk '{s+=$2} END {print s+0}')
+failed=$(grep -oE 'Failed: +[0-9]+' "$log" | awk '{s+=$2} END {print s+0}')
+rm -f "$log"
+echo "${passed:-0} passed, ${failed:-0} failed"
+exit $status
