@@ -338,7 +338,10 @@ public class DebugManager
         MethodBase method_name = null;
 
         var stack = new StackTrace();
-        var stack_frame = stack.GetFrame(2 + num_stack_rewinds);
+        int frame = 2 + num_stack_rewinds;
+        // The log_xxx helpers add frames of their own: the caller is the first frame outside DebugManager.
+        while (stack.GetFrame(frame) != null && stack.GetFrame(frame).GetMethod().DeclaringType == typeof(DebugManager)) { ++frame; }
+        var stack_frame = stack.GetFrame(frame);
         if (stack_frame != null)
         {
             method_name = stack_frame.GetMethod();

@@ -51,6 +51,7 @@ public class DebugManager_UnitTest : TestCase
 		// Each handler is removed with a fresh delegate instance. Removal still works because
 		// delegates compare equal when target and method match.
 		DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+		DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
 
 		DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
 		Assert.isTrue(m_activated);
@@ -64,6 +65,7 @@ public class DebugManager_UnitTest : TestCase
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
 
@@ -76,16 +78,19 @@ public class DebugManager_UnitTest : TestCase
               "DebugManagerUnitTest2"
             }
         );
-        // An empty enable list must not clear the systems disabled just above.
+        // An empty enable list enables every system again, the ones disabled just above included.
         DebugManager.enable_system_logging(new string[] { });
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         Assert.isTrue(m_activated);
 
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         Assert.isTrue(m_activated);
 
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest2", "DebugManager unit test log");
         Assert.isTrue(m_activated);
 
         m_activated = false;
@@ -95,6 +100,7 @@ public class DebugManager_UnitTest : TestCase
         // Try disable name and system names with null or empty string
         DebugManager.disable_system_logging(new[] { "DebugManagerUnitTest" });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
@@ -102,6 +108,7 @@ public class DebugManager_UnitTest : TestCase
         // The empty string in the list must be ignored, not treated as a match for every system.
         DebugManager.disable_system_logging(new string[] { "DebugManagerUnitTest1", string.Empty });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
@@ -109,6 +116,7 @@ public class DebugManager_UnitTest : TestCase
         // The null entry in the list must be tolerated along with the valid name.
         DebugManager.disable_system_logging(new string[] { "DebugManagerUnitTest2", null });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest2", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
@@ -116,6 +124,7 @@ public class DebugManager_UnitTest : TestCase
         // A null array is passed on purpose; it must not throw.
         DebugManager.disable_system_logging(null);
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
@@ -125,12 +134,15 @@ public class DebugManager_UnitTest : TestCase
         // The null array case for enable.
         DebugManager.enable_system_logging(null);
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         Assert.isTrue(m_activated);
 
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         Assert.isTrue(m_activated);
 
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest2", "DebugManager unit test log");
         Assert.isTrue(m_activated);
 
         m_activated = false;
@@ -149,8 +161,10 @@ public class DebugManager_UnitTest : TestCase
         // The valid name beside an empty string must still be re-enabled.
         DebugManager.enable_system_logging(new string[] { "DebugManagerUnitTest", string.Empty });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         Assert.isTrue(m_activated);
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
         m_activated = false;
@@ -166,10 +180,13 @@ public class DebugManager_UnitTest : TestCase
         // A list holding only an empty string.
         DebugManager.enable_system_logging(new string[] { string.Empty });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         Assert.isTrue(m_activated);
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         Assert.isTrue(m_activated);
         m_activated = false;
+        DebugManager.log_debug("DebugManagerUnitTest2", "DebugManager unit test log");
         Assert.isTrue(m_activated);
         m_activated = false;
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
@@ -186,6 +203,7 @@ public class DebugManager_UnitTest : TestCase
             }
         );
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
@@ -196,6 +214,7 @@ public class DebugManager_UnitTest : TestCase
             }
         );
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
 
@@ -203,16 +222,19 @@ public class DebugManager_UnitTest : TestCase
         DebugManager.disable_system_logging(new string[] { "DebugManagerUnitTest*" });
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("TestDebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
 
@@ -224,16 +246,19 @@ public class DebugManager_UnitTest : TestCase
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("TestDebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest2", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
 
@@ -244,16 +269,19 @@ public class DebugManager_UnitTest : TestCase
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManagerUnitTest1", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("TestDebugManagerUnitTest", "DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
@@ -265,12 +293,14 @@ public class DebugManager_UnitTest : TestCase
         // "Default" is handled like any other system name here.
         DebugManager.disable_system_logging(new[] { "Default" });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.enable_system_logging(new[] { "Default" });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
 
@@ -279,12 +309,14 @@ public class DebugManager_UnitTest : TestCase
         // must undo them.
         DebugManager.disable_system_logging(new[] { "Default", "Default", "Default" });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isFalse(m_activated);
 
         m_activated = false;
         DebugManager.enable_system_logging(new[] { "Default", "Default" });
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_event_check_listener);
+        DebugManager.log_debug("DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_event_check_listener);
         Assert.isTrue(m_activated);
     }
@@ -303,6 +335,7 @@ public class DebugManager_UnitTest : TestCase
         m_received_log = string.Empty;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_contents_listener);
         string debugMessage = "DebugManager logging is working!";
+        DebugManager.log_debug(debugMessage);
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_contents_listener);
         Assert.isTrue(m_received_log.Contains(debugMessage));        
     }
@@ -320,6 +353,7 @@ public class DebugManager_UnitTest : TestCase
     {
         m_log_activation_count = 0;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_activation_count_listener);
+        DebugManager.log_debug("DebugManager unit test log");
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_activation_count_listener);
         Assert.isTrue(m_log_activation_count == 1);
     }
@@ -339,6 +373,7 @@ public class DebugManager_UnitTest : TestCase
         m_received_log = string.Empty;
         DebugManager.OnLogEvent += new Action<LogLevel, string>(on_debug_log_format_check_listener);
         string debugMessage = "DebugManager log format check!";
+        DebugManager.log_debug(debugMessage);
         DebugManager.OnLogEvent -= new Action<LogLevel, string>(on_debug_log_format_check_listener);
         Assert.isTrue(m_received_log.StartsWith(debugMessage)); 
         // The method name read at run time is "test_log_message_format". It is checked as the
