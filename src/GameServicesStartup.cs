@@ -9,6 +9,7 @@ public class GameServicesStartup : MonoBehaviour
     private void Start()
     {
         Debug.Log("GameServicesStartup: starting the game services");
+        DebugManager.log_debug("GameServicesStartup", AppInfo.Instance.ProductNameSuffix + AppInfo.Instance.ProductName + " " + AppInfo.Instance.Version + " revision " + AppInfo.Instance.RevisionString);
 
         // Sessions: the first read creates the session object and counts this session.
         SessionManager.OnApplicationPauseEvent += (new_session_on_resume) => Debug.Log("GameServicesStartup: application paused");
