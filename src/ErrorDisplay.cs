@@ -695,7 +695,7 @@ public static class FileLogger
     }
 
     /// <summary>
-    /// Collects the logs to rotate. If no file_types are supplied, it will find all logs in the log directory.
+    /// Rotates the given logs. If no file_types are supplied, it rotates all logs in the log directory.
     /// </summary>
     /// <param name="file_types">File names of logs to be rotated.</param>
     [System.Diagnostics.Conditional("DEBUG")]
@@ -705,12 +705,16 @@ public static class FileLogger
         {
             try
             {
-                file_types = System.IO.Directory.GetFiles(LogPath);
+                file_types = Array.ConvertAll(System.IO.Directory.GetFiles(LogPath, "*" + LOG_FILE_EXTENSION), System.IO.Path.GetFileNameWithoutExtension);
             }
             catch(Exception)
             {
                 // The log directory could not be read.
             }
+        }
+        foreach(var file_type in file_types ?? new string[0])
+        {
+            rotate_log(file_type);
         }
     }
    

@@ -28,6 +28,7 @@ public class FileLogger_UnitTest : TestCase
 
     string CUSTOM_FILE_PATH = "LoggerUnitTestFileLog.txt";
     string CUSTOM_PREV_FILE_PATH = "LoggerUnitTestFileLogPrev.txt";
+    string CUSTOM_FILE_TYPE = "LoggerUnitTestFileLog";
 
     public override void class_setup ()
     {
@@ -91,6 +92,8 @@ public class FileLogger_UnitTest : TestCase
     public void test_log_to_default_file() 
     {
         // Check default log file works
+        FileLogger.log("Unit Test Log 1");
+        FileLogger.log("Unit Test Log 2");
         Assert.isTrue(File.Exists(s_default_file_path));
         // The true argument lets the reader detect the encoding from a byte order mark.
         using (StreamReader reader = new StreamReader(s_default_file_path, true))
@@ -111,6 +114,7 @@ public class FileLogger_UnitTest : TestCase
         }
 
         // Verify it's now rotating
+        FileLogger.rotate_log();
         Assert.isFalse(File.Exists(s_default_file_path));
         // Rotation moves the current log to the Prev path, so the Prev file holds the same two
         // lines.
@@ -136,6 +140,9 @@ public class FileLogger_UnitTest : TestCase
     public void test_log_to_custom_file()
     {
         // Check custom log file works
+        FileLogger.log("Unit Test Log 1");
+        FileLogger.log("Unit Test Log Custom 1", CUSTOM_FILE_TYPE);
+        FileLogger.log("Unit Test Log Custom 2", CUSTOM_FILE_TYPE);
         Assert.isTrue(File.Exists(s_default_file_path));
         Assert.isTrue(File.Exists(s_custom_file_path));
         using (StreamReader reader = new StreamReader(s_custom_file_path, true))
@@ -150,6 +157,7 @@ public class FileLogger_UnitTest : TestCase
         }
 
         // Verify it's now rotating
+        FileLogger.rotate_log(CUSTOM_FILE_TYPE);
         Assert.isTrue(File.Exists(s_default_file_path));
         // Rotating the custom file must not rotate the default one.
         Assert.isFalse(File.Exists(s_default_prev_file_path));
@@ -171,8 +179,10 @@ public class FileLogger_UnitTest : TestCase
     public void test_log_rotating()
     {
         // Check both are rotating at the same time
+        FileLogger.log("Unit Test Log 1");
         Assert.isTrue(File.Exists(s_default_file_path));
         Assert.isFalse(File.Exists(s_default_prev_file_path));
+        FileLogger.rotate_log();
         Assert.isFalse(File.Exists(s_default_file_path));
         Assert.isTrue(File.Exists(s_default_prev_file_path));
         // Both files are deleted between phases so each phase's existence checks see only files
@@ -185,8 +195,10 @@ public class FileLogger_UnitTest : TestCase
         {
             File.Delete(s_default_prev_file_path);
         }
+        FileLogger.log("Unit Test Log Custom 1", CUSTOM_FILE_TYPE);
         Assert.isTrue(File.Exists(s_custom_file_path));
         Assert.isFalse(File.Exists(s_custom_prev_file_path));
+        FileLogger.rotate_log(CUSTOM_FILE_TYPE);
         Assert.isFalse(File.Exists(s_custom_file_path));
         Assert.isTrue(File.Exists(s_custom_prev_file_path));
         if (File.Exists(s_custom_file_path))
@@ -197,10 +209,13 @@ public class FileLogger_UnitTest : TestCase
         {
             File.Delete(s_custom_prev_file_path);
         }
+        FileLogger.log("Unit Test Log 1");
+        FileLogger.log("Unit Test Log Custom 1", CUSTOM_FILE_TYPE);
         Assert.isTrue(File.Exists(s_default_file_path));
         Assert.isFalse(File.Exists(s_default_prev_file_path));
         Assert.isTrue(File.Exists(s_custom_file_path));
         Assert.isFalse(File.Exists(s_custom_prev_file_path));
+        FileLogger.rotate_logs(CUSTOM_FILE_TYPE);
         Assert.isTrue(File.Exists(s_default_file_path));
         Assert.isFalse(File.Exists(s_default_prev_file_path));
         Assert.isFalse(File.Exists(s_custom_file_path));
@@ -223,10 +238,13 @@ public class FileLogger_UnitTest : TestCase
             File.Delete(s_custom_prev_file_path);
         }
 
+        FileLogger.log("Unit Test Log 1");
+        FileLogger.log("Unit Test Log Custom 1", CUSTOM_FILE_TYPE);
         Assert.isTrue(File.Exists(s_default_file_path));
         Assert.isFalse(File.Exists(s_default_prev_file_path));
         Assert.isTrue(File.Exists(s_custom_file_path));
         Assert.isFalse(File.Exists(s_custom_prev_file_path));
+        FileLogger.rotate_logs();
         Assert.isFalse(File.Exists(s_default_file_path));
         Assert.isTrue(File.Exists(s_default_prev_file_path));
         Assert.isFalse(File.Exists(s_custom_file_path));

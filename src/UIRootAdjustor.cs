@@ -24,7 +24,7 @@ public class UIRootAdjustor : MonoBehaviour {
 	/// </summary>
 	protected Dictionary<AspectRatio, float> m_aspect_ratio_values = new Dictionary<AspectRatio, float>(){
 		{AspectRatio.Default, 0},
-		{AspectRatio.a_2_x_3, 0.6666f},
+		{AspectRatio.a_2_x_3, 2f / 3f},
 		{AspectRatio.a_3_x_4, (float) 3/(float)4},
 		{AspectRatio.a_3_x_5, (float) 3/(float)5},
 		{AspectRatio.a_4_x_5, (float) 4/(float)5},

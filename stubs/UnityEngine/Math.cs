@@ -70,6 +70,19 @@ namespace UnityEngine
         public override int GetHashCode() { return (r, g, b, a).GetHashCode(); }
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+        public static void RGBToHSV(Color c, out float h, out float s, out float v)
+        {
+            float max = Math.Max(c.r, Math.Max(c.g, c.b)), d = max - Math.Min(c.r, Math.Min(c.g, c.b));
+            v = max;
+            s = max > 0f ? d / max : 0f;
+            h = d <= 0f ? 0f : max == c.r ? ((c.g - c.b) / d + 6f) % 6f : max == c.g ? (c.b - c.r) / d + 2f : (c.r - c.g) / d + 4f;
+            h /= 6f;
+        }
+        public static Color HSVToRGB(float h, float s, float v)
+        {
+            float f(float n) { float k = (n + h * 6f) % 6f; return v - v * s * Math.Max(0f, Math.Min(k, Math.Min(4f - k, 1f))); }
+            return new Color(f(5f), f(3f), f(1f));
+        }
     }
 
     public struct Color32

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class DebugToolsTests : EngineTest
+{
+    private sealed class RecordingLayer : IInputLayer
+    {
+        public readonly List<TouchResult> Seen = new List<TouchResult>();
+        public bool should_continue_processing(List<TouchResult> touches) { Seen.AddRange(touches); return false; }
+    }
+
+    [Fact]
+    public void the_quick_button_runs_its_action_and_clears()
+    {
+        int runs = 0;
+        DebugMenuQuickContextButton.Instance.set_quick_button_action("Skip level", () => runs++);
+        EngineLoop.run_frame();
+        Assert.NotNull(GUI.find("Skip level"));
+        GUI.press("Skip level");
+        EngineLoop.run_frame();
+        Assert.Equal(1, runs);
+
+        DebugMenuQuickContextButton.Instance.clear_quick_button();
+        EngineLoop.run_frame();
+        Assert.Null(GUI.find("Skip level"));
+    }
+
+    [Fact]
+    public void a_touch_on_an_invalid_rect_is_not_offered_to_the_layers()
+    {
+        var first = new RecordingLayer();
+        var second = new RecordingLayer();
+        InputManager.add_input_layer(first);
+        InputManager.add_input_layer(second);
+        // GUI rects count from the top: this one covers the top left corner.
+        InputManager.Instance.set_invalid_bounds("tool", new Rect(0, 0, 100, 100));
+
+        Input.touch(new Vector2(50, Screen.height - 50), TouchPhase.Ended);
+        EngineLoop.run_frame();
+        Assert.Empty(first.Seen);
+
+        Input.touch(new Vector2(50, 50), TouchPhase.Ended);
+        EngineLoop.run_frame();
+        Assert.Equal(new Vector2(50, 50), Assert.Single(first.Seen).ScreenTouchPosition);
+        Assert.Empty(second.Seen);
+
+        InputManager.Instance.remove_invalid_rect("tool");
+        Input.touch(new Vector2(50, Screen.height - 50), TouchPhase.Began);
+        EngineLoop.run_frame();
+        Assert.Equal(2, first.Seen.Count);
+    }
+}
+
+public class ScreenHelperTests : EngineTest
+{
+    [Fact]
+    public void language_selection_lists_the_known_languages_and_sets_the_chosen_one()
+    {
+        Localization.knownLanguages = new[] { "English", "French" };
+        var go = new GameObject("Languages");
+        var list = go.AddComponent<UIPopupList>();
+        go.AddComponent<LanguageSelection>();
+        EngineLoop.run_frame();
+        Assert.Equal(new[] { "English", "French" }, list.items);
+        Assert.Equal("English", list.value);
+
+        list.value = "French";
+        Assert.Equal("French", Localization.language);
+    }
+}
