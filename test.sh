@@ -2,6 +2,7 @@
 # Builds the solution and runs every test; closes with "N passed, N failed".
 set -uo pipefail
 cd "$(dirname "$0")"
+bash stubs/hosts.sh   # the NTP pool names -> 127.0.0.1, where the network tests answer NTP
 log=$(mktemp)
 dotnet test GameServices.sln 2>&1 | tee "$log"
 status=${PIPESTATUS[0]}
