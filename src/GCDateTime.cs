@@ -170,10 +170,9 @@ public static class GCDateTime
 				string currentString = Convert.ToString(currentValue);
 				if (!string.IsNullOrEmpty(currentString))
 				{
-					// Drops as many leading characters as the key name has; the remainder must be
-					// an integer that Convert.ToInt64 accepts, or the exception stops parsing of
-					// both values.
-					currentString = currentString.Substring("DeviceDateTime".Length);
+					// The milliseconds inside Date(...); the offset after them is not used. A value
+					// without them throws, and the exception stops parsing of both values.
+					currentString = System.Text.RegularExpressions.Regex.Match(currentString, @"Date\((-?\d+)").Groups[1].Value;
 					long currentDateTimeMilliseconds = Convert.ToInt64(currentString);
 
 					// Calculate delta for any system.Now() calls after this file is parsed.
@@ -187,7 +186,7 @@ public static class GCDateTime
 				if (!string.IsNullOrEmpty(currentString))
 				{
 					// The NetworkTime class uses time spans under the hood, so our override is represented in system.Timepans for ease of calculation
-					currentString = currentString.Substring("NetworkDateTime".Length);
+					currentString = System.Text.RegularExpressions.Regex.Match(currentString, @"Date\((-?\d+)").Groups[1].Value;
 					long currentDateTimeMilliseconds = Convert.ToInt64(currentString);
 
 					// NetworkTime extends on top of DateTime.Now, the DateTime.Now gets neutered because all operations in the app will key off of NetworkTime.Now anyway now.

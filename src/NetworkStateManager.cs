@@ -86,6 +86,7 @@ public class NetworkStateManager : Singleton<NetworkStateManager>
 		// The starting hostname must match index 0, because cycle_to_next_ntp_hostname advances
 		// from s_current_ntp_hostname_index.
 		s_current_ntp_hostname = NTP_SERVERS[ 0 ];
+		s_instance = this;
 
 		CoroutineManager.Instance.start_coroutine( s_coroutine_object, "continuous_check_is_connected_changed_coroutine", continuous_check_is_connected_changed_coroutine() );
 		CoroutineManager.Instance.start_coroutine( s_coroutine_object, "continuous_dns_query_coroutine", continuous_dns_query_coroutine() );
@@ -102,17 +103,18 @@ public class NetworkStateManager : Singleton<NetworkStateManager>
 	}
 
 	/// <summary>
-	/// The setter is empty, so assignments from outside are ignored; only socket callbacks change
-	/// the connected state.
+	/// DebugConnectedState, while set, overrides the state; an assignment sets the state until the
+	/// next socket result changes it.
 	/// </summary>
 	public static bool isConnected
 	{
 		get
 		{
-			return s_currently_connected;
+			return DebugConnectedState ?? s_currently_connected;
 		}
 		set 
 		{
+			s_currently_connected = value;
 		}
 	}
 

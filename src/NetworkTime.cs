@@ -135,7 +135,12 @@ public class NetworkTime : MonoBehaviour
 			return LastConfirmedDate + new TimeSpan( 0, 0, Mathf.FloorToInt( Time.unscaledTime - TimeOfLastConfirmedDate ) );
 		}
 		set
-		{}
+		{
+			// A set date is confirmed now and projected on from here; new DateTime() unsets it.
+			LastConfirmedDate = value;
+			TimeOfLastConfirmedDate = Time.unscaledTime;
+			IsLoginDateSet = value != new DateTime();
+		}
 	}
 
 	//Polling to see if we have network connection
