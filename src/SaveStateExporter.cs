@@ -378,8 +378,9 @@ public static class SaveStateExporter
         ref Dictionary<string,double> double_dictionary,
         ref Dictionary<string,string> string_dictionary)
     {
-        //decrypt it if needed
-        if (!decrypt_data_in_place(data))
+        //decrypt it if needed: the flag of the last file header read, else the current setting
+        bool encrypted = s_file_header != null ? System.Convert.ToBoolean(s_file_header[(uint)FileHeaderIndices.FileEncryptionIndex]) : EncryptionEnabled;
+        if (encrypted && !decrypt_data_in_place(data))
             return false;
 
         //process the bytes into the dictionary
@@ -620,7 +621,7 @@ public static class SaveStateExporter
         if(dictionary == null)
         {
             SaveSystem.save_system_log("SaveStateExporter: serialize_dictionary: Dictionary was null for type: "+typeof(T), LogLevel.LogError);
-            return new byte[0];
+            return new byte[sizeof(uint)];
         }
 
         //get the keys and values for faster processing
@@ -673,7 +674,7 @@ public static class SaveStateExporter
     {
         //extract the number of values stored
         var num_save_values = System.BitConverter.ToInt32(raw_save_data, save_data_byte_index);
-        if(num_save_values < 0 || num_save_values > (raw_save_data.Length/FILE_HEADER_SIZE))
+        if(num_save_values < 0 || num_save_values > (raw_save_data.Length/(2*sizeof(uint))))
         {
             SaveSystem.save_system_log(string.Format("SaveStateExporter: populate_dictionary: Invalid num_save_values [{0}] for dictionary of type {1}",num_save_values.ToString(),typeof(T)),LogLevel.LogError);
             return;
@@ -714,7 +715,7 @@ public static class SaveStateExporter
         if(dictionary == null)
         {
             SaveSystem.save_system_log("SaveStateExporter: serialize_string_dictionary: Dictionary was null!", LogLevel.LogError);
-            return null;
+            return new byte[sizeof(uint)];
         }
 
         //get the keys and values for faster processing
@@ -771,7 +772,7 @@ public static class SaveStateExporter
     {
         //extract the number of values stored
         var num_save_values = System.BitConverter.ToInt32(raw_save_data, save_data_byte_index);
-        if(num_save_values < 0 || num_save_values > (raw_save_data.Length/FILE_HEADER_SIZE))
+        if(num_save_values < 0 || num_save_values > (raw_save_data.Length/(2*sizeof(uint))))
         {
             SaveSystem.save_system_log(string.Format("SaveStateExporter: populate_string_dictionary: Invalid num_save_values [{0}] for string dictionary",num_save_values.ToString()),LogLevel.LogError);
             return;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using Xunit;
 
 public class DownloadManifestTests
@@ -31,5 +34,95 @@ public class DownloadManifestTests
         var parsed = DownloadManifest.parse_manifest(manifest("abc"));
         Assert.Equal(new[] { 1 }, parsed.BundleInfoList[0].major_bundle_versions.Keys);
         Assert.Null(DownloadManifest.parse_manifest(manifest("abc").Replace("\"md5\":\"" + MD5 + "\"", "\"md5\":\"x\"")));
+    }
+}
+
+public class StatsTests : EngineTest
+{
+    static void reload()
+    {
+        typeof(Stats).GetMethod("load_state", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+    }
+
+    [Fact]
+    public void stats_set_and_saved_are_read_back_by_a_new_load()
+    {
+        typeof(Stats).GetField("s_save_directory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+        Stats.set_value(1, 5);
+        Stats.change_value(1, 2);
+        Stats.change_value(2, 0.5f);
+        Stats.set_value(3, "gold");
+        Stats.save_state();
+        Stats.set_value(1, 99);
+
+        reload();
+        Assert.Equal(7, Convert.ToInt32(Stats.get_value(1)));
+        Assert.Equal(0.5f, Convert.ToSingle(Stats.get_value(2)));
+        Assert.Equal("gold", Stats.get_value(3));
+    }
+}
+
+public class SaveStateExporterTests : EngineTest
+{
+    Dictionary<string, int> m_ints = new Dictionary<string, int> { { "coins", 120 }, { "level", -3 } };
+    Dictionary<string, float> m_floats = new Dictionary<string, float> { { "volume", 0.75f } };
+    Dictionary<string, double> m_doubles = new Dictionary<string, double> { { "playtime", 12345.678 } };
+    Dictionary<string, string> m_strings = new Dictionary<string, string> { { "name", "Ada" }, { "deck", "" } };
+
+    void save(bool encrypted)
+    {
+        SaveStateExporter.EncryptionKey = "save key";
+        SaveStateExporter.EncryptionEnabled = encrypted;
+        SaveStateExporter.save_game_state_to_file("game", m_ints, m_floats, m_doubles, m_strings);
+    }
+
+    void assert_loaded(bool loaded, Dictionary<string, int> ints, Dictionary<string, float> floats, Dictionary<string, double> doubles, Dictionary<string, string> strings)
+    {
+        Assert.True(loaded);
+        Assert.Equal(m_ints, ints);
+        Assert.Equal(m_floats, floats);
+        Assert.Equal(m_doubles, doubles);
+        Assert.Equal(m_strings ?? new Dictionary<string, string>(), strings);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void a_save_of_all_four_dictionaries_reads_back_equal(bool encrypted)
+    {
+        save(encrypted);
+        Dictionary<string, int> ints = null; Dictionary<string, float> floats = null; Dictionary<string, double> doubles = null; Dictionary<string, string> strings = null;
+        bool loaded = SaveStateExporter.load_game_state_from_file("game", ref ints, ref floats, ref doubles, ref strings);
+        assert_loaded(loaded, ints, floats, doubles, strings);
+    }
+
+    [Fact]
+    public void a_null_string_dictionary_saves_an_empty_section()
+    {
+        m_strings = null;
+        save(false);
+        var ints = new Dictionary<string, int>(); var floats = new Dictionary<string, float>(); var doubles = new Dictionary<string, double>(); var strings = new Dictionary<string, string>();
+        assert_loaded(SaveStateExporter.load_game_state_from_file("game", ref ints, ref floats, ref doubles, ref strings), ints, floats, doubles, strings);
+    }
+
+    [Fact]
+    public void many_entries_with_short_keys_are_accepted()
+    {
+        for (char key = '0'; key <= 'z'; key++)
+        {
+            m_ints[key.ToString()] = key;
+        }
+        save(true);
+        var ints = new Dictionary<string, int>(); var floats = new Dictionary<string, float>(); var doubles = new Dictionary<string, double>(); var strings = new Dictionary<string, string>();
+        assert_loaded(SaveStateExporter.load_game_state_from_file("game", ref ints, ref floats, ref doubles, ref strings), ints, floats, doubles, strings);
+    }
+
+    [Fact]
+    public void data_saved_unencrypted_is_not_decrypted_on_load()
+    {
+        save(false);
+        byte[] data = SaveStateExporter.load_bytes_from_file("game");
+        var ints = new Dictionary<string, int>(); var floats = new Dictionary<string, float>(); var doubles = new Dictionary<string, double>(); var strings = new Dictionary<string, string>();
+        assert_loaded(SaveStateExporter.load_game_state_from_data(data, ref ints, ref floats, ref doubles, ref strings), ints, floats, doubles, strings);
     }
 }
