@@ -19,5 +19,11 @@ public class GameServicesStartup : MonoBehaviour
 
         // Coroutines of the plain-class managers run on this persistent object.
         CoroutineManager.Instance.enabled = true;
+
+        // Debug builds: the debug menu and the error console with its log file.
+        if (Debug.isDebugBuild)
+        {
+            DebugMenuDisplay.Instance.enabled = true;
+        }
     }
 }

@@ -55,6 +55,36 @@ public class DebugToolsTests : EngineTest
 public class ScreenHelperTests : EngineTest
 {
     [Fact]
+    public void the_ui_root_takes_the_size_set_for_the_screen_shape()
+    {
+        Screen.width = 640;
+        Screen.height = 960;
+        try
+        {
+            Assert.Equal(MPTKAspectRatio.a_2_x_3, AspectRatios.GetAspectRatio());
+            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+            var go = new GameObject("UI Root");
+            var root = go.AddComponent<UIRoot>();
+            var adjustor = go.AddComponent<UIRootAdjustor>();
+            adjustor.OverrideAspects = new List<UIRootAdjustor.AspectRatio> { UIRootAdjustor.AspectRatio.a_9_x_16, UIRootAdjustor.AspectRatio.a_2_x_3, UIRootAdjustor.AspectRatio.Default };
+            adjustor.OverrideSpecs = new List<Vector2> { new Vector2(720, 1280), new Vector2(640, 960), new Vector2(768, 1024) };
+            adjustor.enabled = false;
+            adjustor.enabled = true;
+            Assert.Equal(960, root.manualHeight);
+
+            Screen.width = 1000;
+            adjustor.enabled = false;
+            adjustor.enabled = true;
+            Assert.Equal(1024, root.manualHeight);
+        }
+        finally
+        {
+            Screen.width = 1280;
+            Screen.height = 720;
+        }
+    }
+
+    [Fact]
     public void language_selection_lists_the_known_languages_and_sets_the_chosen_one()
     {
         Localization.knownLanguages = new[] { "English", "French" };

@@ -10,6 +10,7 @@ namespace UnitTest
     /// Finds the TestCase classes of the build and runs their tests, reporting each failure and a
     /// closing line "N passed, N failed".
     /// </summary>
+    [DebugMenuCyleBexFunctionClass]
     public static class UnitTestManager
     {
         /// <summary> True for the whole run, class_setup and class_shutdown included. </summary>
@@ -48,6 +49,13 @@ namespace UnitTest
             string summary = PassedCount + " passed, " + FailedCount + " failed";
             Debug.Log("UnitTestManager: " + summary);
             return summary;
+        }
+
+        /// <summary> The debug menu's "[CyleBex] > Run Unit Tests": runs every in-game test and shows the closing line as an alert. </summary>
+        [DebugMenuMainFunction("Run Unit Tests", 0)]
+        public static void run_tests_from_menu()
+        {
+            TextAlertDisplay.Instance.display_debug_alert(run_tests());
         }
 
         private static void run_class(Type test_class, Type category)
