@@ -83,9 +83,7 @@ public class AdLimiterTimeout : AdLimiter
 
     public override void parse_parameters(Dictionary<string, object> param_in)
     {
-        // The value must already be a boxed float; any other boxed numeric type throws on this
-        // cast.
-        m_seconds = (float)param_in["Seconds"];
+        m_seconds = System.Convert.ToSingle(param_in["Seconds"]);
     }
 
     public override bool should_show()
@@ -126,8 +124,7 @@ public class AdLimiterMaxPerPeriod : AdLimiter
     public override void parse_parameters(Dictionary<string, object> param_in)
     {
         m_times_per_period = System.Convert.ToInt32(param_in["Times"]);
-        // Same as the timeout limiter: the boxed value must be a float.
-        m_seconds_in_period = (float)param_in["Seconds"];
+        m_seconds_in_period = System.Convert.ToSingle(param_in["Seconds"]);
     }
 
     public override bool should_show()
