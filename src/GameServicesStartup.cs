@@ -17,6 +17,10 @@ public class GameServicesStartup : MonoBehaviour
         SessionManager.OnApplicationQuitEvent += () => Debug.Log("GameServicesStartup: application quit after " + SessionManager.TotalSecondsInGame + " seconds in game");
         Debug.Log("GameServicesStartup: session " + SessionManager.get_num_sessions_played() + ", " + SessionManager.TotalSecondsInGame + " seconds in game so far");
 
+        // Advertiser id: the change tracker listens before the id is first read; Soomla is given it.
+        AdvertiserIdChangeTracker.Instance.initialize();
+        GCSoomla.Instance.initialize(DeviceUtilities.AdvertiserID);
+
         // Coroutines of the plain-class managers run on this persistent object.
         CoroutineManager.Instance.enabled = true;
     }

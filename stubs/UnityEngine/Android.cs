@@ -24,7 +24,7 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args) { record(m_class_name + "." + methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return answer<T>(m_class_name + "." + methodName, args); }
         public T GetStatic<T>(string fieldName) { return answer<T>(m_class_name + "." + fieldName, null); }
-        public void SetStatic<T>(string fieldName, T val) { record(m_class_name + "." + fieldName + " =", new object[] { val }); }
+        public void SetStatic<T>(string fieldName, T val) { record(m_class_name + "." + fieldName + " = " + val, null); }
         public void Dispose() { }
         public override string ToString() { return m_class_name; }
 
@@ -32,6 +32,7 @@ namespace UnityEngine
         {
             foreach (var p in (args ?? new object[0]).OfType<AndroidJavaProxy>()) { Proxies.Add(p); }
             Calls.Add(what + (args == null ? "" : "(" + string.Join(", ", args.Select(a => a == null ? "null" : a.ToString())) + ")"));
+            Console.WriteLine("[Android] " + Calls[Calls.Count - 1]);
         }
 
         private static T answer<T>(string what, object[] args)
