@@ -67,6 +67,8 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // As Unity: a script's private field without [SerializeField] keeps the new object's own value.
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false) && t.Assembly != typeof(Object).Assembly) { continue; }
                     f.SetValue(to, f.GetValue(from));
                 }
             }
