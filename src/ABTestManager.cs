@@ -545,9 +545,6 @@ public class ABTestManager : Singleton<ABTestManager>
         all_variable_data.Add(ab_variable_data);
     }
 
-    /// <summary>
-    /// The text is built but never written anywhere.
-    /// </summary>
     public static void debug_log_variable_values()
     {
         var sb = new StringBuilder();
@@ -558,6 +555,8 @@ public class ABTestManager : Singleton<ABTestManager>
         {
             sb.Append(var_data.LocalName + " = " + var_data.LeanplumName + ": " + Metrics.object_to_formatted_json_string(var_data.Value) + "\n");
         }
+
+        Debug.Log(sb.ToString());
     }
 
     public enum VariableValueType

@@ -149,9 +149,8 @@ public abstract class ABVariableArray<T> : ABVariableBase
     public void debug_set_value(object[] vals)
     {
         OverrideEnabled = true;
-        // m_parse_is_dirty is not set here, so an array that was already parsed is only replaced
-        // on a later reparse.
         m_unparsed_value = string.Join(",", vals.Select(x => x.ToString()).ToArray());
+        m_parse_is_dirty = true;
     }
 
     [Conditional("DEBUG")]
@@ -171,10 +170,9 @@ public abstract class ABVariableArray<T> : ABVariableBase
         if (variable_override != null)
         {
             OverrideEnabled = true;
-            // m_parse_is_dirty is not set here, so an array that was already parsed keeps its old
-            // values.
             m_unparsed_value = variable_override;
             m_value_is_dirty = true;
+            m_parse_is_dirty = true;
         }
     }
 

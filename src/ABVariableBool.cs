@@ -32,11 +32,10 @@ public class ABVariableBool : ABVariable<bool>
     [Conditional("UNITY_EDITOR")]
     public static void debug_set_value(string name, bool val)
     {
-        // Finds the variable, then returns without setting a value.
         var ab_variable_base = find(name);
         if (ab_variable_base != null && ab_variable_base is ABVariableBool)
         {
-            return;
+            ((ABVariableBool)ab_variable_base).debug_set_value(val);
         }
     }
 

@@ -1016,8 +1016,8 @@ public class AccountsManager : Singleton<AccountsManager>
             return;
         }
 
-        CoroutineManager.Instance.start_coroutine(new object(), adapter.DisplayName + "_attach_login", wait_for_social_service_attach_login_finished(adapter));
         adapter.account_login();
+        CoroutineManager.Instance.start_coroutine(new object(), adapter.DisplayName + "_attach_login", wait_for_social_service_attach_login_finished(adapter));
     }
 
     private IEnumerator wait_for_social_service_attach_login_finished(AccountAdapterBase service)
@@ -1935,7 +1935,7 @@ public class AccountsManager : Singleton<AccountsManager>
         GCPassword = generate_password(GCUsername);
 
         if(on_account_login_event != null)
-            on_account_login_event(new AccountResponseInfo(AccountsApiRelay.ErrorCode.None, string.Empty, GCID, GCUsername, SessionToken, GCPassword));
+            on_account_login_event(new AccountResponseInfo(AccountsApiRelay.ErrorCode.None, string.Empty, GCID, GCUsername, SessionToken, GCDisplayName));
     }
 
     public void shut_down_unit_testing_environment()

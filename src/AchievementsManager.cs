@@ -33,6 +33,8 @@ public class AchievementsManager : Singleton<AchievementsManager>
     public void initialize(string receiver_adapter_name = "")
     {
         load_data();
+        CyleBex.Achievement.on_achievement_updated_event -= on_achievement_updated_listener;
+        CyleBex.Achievement.on_achievement_updated_event += on_achievement_updated_listener;
         s_achievements_adapters = AchievementsAdapterConfig.AchievementsAdapters;
 
         if(!string.IsNullOrEmpty(receiver_adapter_name))
@@ -130,6 +132,8 @@ public class AchievementsManager : Singleton<AchievementsManager>
 
     private void complete_achievement(CyleBex.Achievement achievement, bool send_immediate = true)
     {
+        achievement.update_current_amount(achievement.TargetAmount);
+
         // Hidden achievements are not reported to the adapters, but the completed event still
         // fires and they are still saved.
         if(!achievement.IsHidden)
@@ -237,6 +241,14 @@ public class AchievementsManager : Singleton<AchievementsManager>
             return;
 
         adapter.show_achievements();
+    }
+
+    private static void on_achievement_updated_listener(CyleBex.Achievement achievement, float delta_amount)
+    {
+        if(on_achievement_updated_event != null)
+        {
+            on_achievement_updated_event(new CyleBex.Achievement(achievement), delta_amount);
+        }
     }
 
     /// <summary>

@@ -81,6 +81,10 @@ public class GCGameCenterManager : ScriptableObject
 
     public static void initialize(bool automatic_signin = true)
     {
+        // A skipped automatic sign-in ends as a failed login, so an adapter waiting on it stops waiting.
+        if ((!Platforms.IsiOS || IsInitialized) && automatic_signin && null != on_login_failed_event)
+            on_login_failed_event();
+
         if (!Platforms.IsiOS)
             return;
 

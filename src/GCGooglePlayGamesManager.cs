@@ -135,16 +135,19 @@ public class GCGooglePlayGamesManager : ScriptableObject
     {
         if (IsInitialized)
         {
+            end_skipped_login(automatic_signin);
             return;
         }
 
         if (Platforms.IsAmazon)
         {
+            end_skipped_login(automatic_signin);
             return;
         }
 
         if (Platforms.IsiOS)
         {
+            end_skipped_login(automatic_signin);
             return;
         }
 
@@ -180,15 +183,32 @@ public class GCGooglePlayGamesManager : ScriptableObject
         if (PlayGamesPlatform.Instance.IsAuthenticated())
         {
             load_data();
+            end_skipped_login(automatic_signin);
         }
         else if (automatic_signin && PlayerPrefs.GetInt(AUTO_SIGN_IN_AVAILABLE_SAVE_KEY, 1) == 1)
         {
             login();
         }
+        else
+        {
+            end_skipped_login(automatic_signin);
+        }
 
         if (on_initialize_complete_event != null)
         {
             on_initialize_complete_event();
+        }
+    }
+
+    /// <summary>
+    /// An automatic sign-in that initialize does not start ends as a failed login, so an adapter
+    /// waiting on it stops waiting.
+    /// </summary>
+    private static void end_skipped_login(bool automatic_signin)
+    {
+        if (automatic_signin && on_login_failed_event != null)
+        {
+            on_login_failed_event();
         }
     }
 

@@ -173,7 +173,7 @@ public class GetNonce : GCServerRelay
 			return;
 		}
 
-		response_data.TryGetValue(KEY_NONCE, out obj);
+		ResponseData.TryGetValue(KEY_NONCE, out obj);
 		Nonce = obj as string;
 		invoke_on_call_finished_event();
 	}

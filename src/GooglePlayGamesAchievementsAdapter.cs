@@ -242,8 +242,7 @@ public class GooglePlayGamesAchievementsAdapter : AchievementsAdapterBase
         foreach(KeyValuePair<string, Achievement> pair in m_achievements)
         {
             Int32 progress_amount = 0;
-            // Queries by the game's own key, while post_data queries by the google achievement id.
-            progress_amount = PlayGamesPlatform.Instance.get_current_progress (pair.Key);
+            progress_amount = PlayGamesPlatform.Instance.get_current_progress (pair.Value.AchievementId);
             pair.Value.load_progress(progress_amount);
         }
     }
