@@ -293,7 +293,7 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 				continue;
 			}
 
-			if (m_stored_names.Exists(x => x.Key == line_info[0] || x.Value == line_info[1])) {
+			if (ret_val.Exists(x => x.Key == line_info[0] || x.Value == line_info[1])) {
 				continue;
 			}
 
@@ -500,7 +500,11 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 
 	private void on_get_promotion_info_listener(PromotionInfo promotion_info, SweepstakesApiRelay.ErrorCode error_code) {
 		GetPromotionInfo.on_get_promotion_info_finished -= on_get_promotion_info_listener;
-		m_current_promotion = promotion_info;
+		// The request asked only for the types the cached promotion lacks: keep the cached ones.
+		if (promotion_info != null && m_current_promotion != null) {
+			promotion_info.SweepstakesTypes.AddRange(m_current_promotion.SweepstakesTypes.Where(x => !promotion_info.SweepstakesTypes.Exists(y => y.Type == x.Type)));
+		}
+		m_current_promotion = promotion_info ?? m_current_promotion;
 		update_sweepstakes_promotion_info();
 		save_promotion_info();
 
@@ -958,7 +962,7 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 		m_pending_verify_email = email;
 		m_pending_verify_full_name = full_name;
 		VerifyPersonalInfo.on_verify_personal_info_finished_event += on_verify_personal_info_finished_listener;
-		VerifyPersonalInfo.verify_personal_info(hashed_email, hashed_name, sweepstake_guid);
+		VerifyPersonalInfo.verify_personal_info(sweepstake_guid, hashed_email, hashed_name);
 	}
 
 	private void on_verify_personal_info_finished_listener(VerifyPersonalInfo.VerifyResults verify_result, SweepstakesApiRelay.ErrorCode error_code) {

@@ -225,7 +225,7 @@ public static class TermsOfServiceManager
             // shorter update text.
             if (PlayerPrefs.GetInt(TERMS_OF_SERVICE_MANAGER_LAST_APPROVAL_VERSION, -1) == -1)
             {
-                message = AppInfo.Instance.ProductNameSuffix + (string.IsNullOrEmpty(AppInfo.Instance.ProductName) ? AppInfo.Instance.ProductName : string.Empty) + ABVariables.GDPR_MESSAGE_TEXT.Value;
+                message = AppInfo.Instance.ProductNameSuffix + (!string.IsNullOrEmpty(AppInfo.Instance.ProductName) ? AppInfo.Instance.ProductName : string.Empty) + ABVariables.GDPR_MESSAGE_TEXT.Value;
             }
             else
             {

@@ -345,7 +345,7 @@ public class UnitTestGetActiveSweepstakes : UnitTest.TestCase
 		UnitTest.Assert.isNotNull( promotion_info );
 		UnitTest.Assert.isEqual( 5, promotion_info.RequiredGameValues[ SweepstakesManager.PlayerValueType.PlayerLevel ] );
 		UnitTest.Assert.isEqual( "promo1", promotion_info.Type );
-		UnitTest.Assert.isEqual( "http://www.dalratec.com", promotion_info.RulesURL );
+		UnitTest.Assert.isEqual( "http://www.studio.example", promotion_info.RulesURL );
 		UnitTest.Assert.isEqual( "A bunch of legalese.", promotion_info.DisclosureText );
 		UnitTest.Assert.isEqual( m_date_one.ToString( DATE_TIME_FORMAT ), promotion_info.StartDate.ToString( DATE_TIME_FORMAT ) );
 		UnitTest.Assert.isEqual( m_date_two.ToString( DATE_TIME_FORMAT ), promotion_info.EndDate.ToString( DATE_TIME_FORMAT ) );

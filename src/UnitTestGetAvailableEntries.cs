@@ -68,7 +68,7 @@ public class UnitTestGetAvailableEntries : TestCase
 		// Listeners are detached before this reset fetch so that it cannot fire any test's
 		// assertions.
 		SweepstakesApiRelay.UnitTestResponseData = SweepstakesUnitTestTables.TEST_GET_AVAILABLE_ENTRIES_NO_DATA_HASHTABLE;
-		SweepstakesManager.Instance.get_results();
+		SweepstakesManager.Instance.get_available_entries();
 
 		// Undoes any player level requirement set during a test.
 		SweepstakesManager.set_player_required_value(SweepstakesManager.PlayerValueType.PlayerLevel, null);

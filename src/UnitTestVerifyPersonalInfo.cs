@@ -1,5 +1,5 @@
 using CyleBex.Sweepstakes;
-using CyleBex.Sweepstakes.VerifyPersonalInfo;
+using static CyleBex.Sweepstakes.VerifyPersonalInfo;
 using System.Collections.Generic;
 using UnityEngine;
 using UnitTest;
