@@ -19,5 +19,10 @@ public class GameServicesStartup : MonoBehaviour
 
         // Coroutines of the plain-class managers run on this persistent object.
         CoroutineManager.Instance.enabled = true;
+
+        // Network time: NetworkStateManager comes up with it (DNS of the NTP names, connection tests).
+        NetworkStateManager.OnConnectedEvent += (is_connected) => Debug.Log("GameServicesStartup: network connected: " + is_connected);
+        NetworkTime.on_date_query_success_event += (date) => Debug.Log("GameServicesStartup: network date confirmed: " + date.ToString("u"));
+        NetworkTime.initialize();
     }
 }
