@@ -10,5 +10,5 @@ dotnet build example/Example.csproj -v q -nologo >/dev/null
 dotnet build stubs/GameServer/GameServer.csproj -v q -nologo >/dev/null
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll &
 server=$!
-trap 'kill $server' EXIT
+trap 'kill $server 2>/dev/null || true' EXIT
 dotnet example/bin/Debug/net10.0/Example.dll "$@"
