@@ -17,6 +17,10 @@ public class GameServicesStartup : MonoBehaviour
         SessionManager.OnApplicationQuitEvent += () => Debug.Log("GameServicesStartup: application quit after " + SessionManager.TotalSecondsInGame + " seconds in game");
         Debug.Log("GameServicesStartup: session " + SessionManager.get_num_sessions_played() + ", " + SessionManager.TotalSecondsInGame + " seconds in game so far");
 
+        // Advertiser id: the change tracker listens before the id is first read; Soomla is given it.
+        AdvertiserIdChangeTracker.Instance.initialize();
+        GCSoomla.Instance.initialize(DeviceUtilities.AdvertiserID);
+
         // Coroutines of the plain-class managers run on this persistent object.
         CoroutineManager.Instance.enabled = true;
 
@@ -24,5 +28,11 @@ public class GameServicesStartup : MonoBehaviour
         NetworkStateManager.OnConnectedEvent += (is_connected) => Debug.Log("GameServicesStartup: network connected: " + is_connected);
         NetworkTime.on_date_query_success_event += (date) => Debug.Log("GameServicesStartup: network date confirmed: " + date.ToString("u"));
         NetworkTime.initialize();
+
+        // Debug builds: the debug menu and the error console with its log file.
+        if (Debug.isDebugBuild)
+        {
+            DebugMenuDisplay.Instance.enabled = true;
+        }
     }
 }
