@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 /*
@@ -13,7 +14,7 @@ using System.Linq;
 public class PredictionModel
 {
     /// <summary>
-    /// Declared and public, but never raised by the code in this class.
+    /// Raised with the model's identifier when its event buffers become full.
     /// </summary>
     public static event Action<string> on_max_capacity_reached_event;
     
@@ -97,13 +98,9 @@ public class PredictionModel
     {
         get
         {
-            // Read from PlayerPrefs once and cached; a later expire_model call does not refresh
-            // this cached value.
-            if (m_is_expired == null)
-            {
-                m_is_expired = 
-                    PlayerPrefs.GetInt(string.Format(EXPIRED_SAVE_KEY, Identifier), 0) == 1;
-            }
+            // Read from PlayerPrefs on each call, so an expire_model call shows at once.
+            m_is_expired = 
+                PlayerPrefs.GetInt(string.Format(EXPIRED_SAVE_KEY, Identifier), 0) == 1;
             return m_is_expired.Value;
         }
     }
@@ -223,7 +220,7 @@ public class PredictionModel
         // We add the base parameters first. 
         if (add_base_parameter(RealTimePredictionManager.BaseParameterTypes.EventName, event_name))
         {
-            const int key = (int)RealTimePredictionManager.BaseParameterTypes.NumberOfEvents;
+            const int key = (int)RealTimePredictionManager.BaseParameterTypes.EventCount;
             if (add_base_parameter(
                 (RealTimePredictionManager.BaseParameterTypes)key, ++TotalEventCount))
             {
@@ -272,6 +269,8 @@ public class PredictionModel
         }
         
         // Now we finally need to check if we reached the max capacity reporting time.
+        if (old_count == ModelDefinition.EventBufferCount - 1 && on_max_capacity_reached_event != null)
+            on_max_capacity_reached_event(Identifier);
         if (ModelDefinition.ReportOnMaxBuffer && old_count == ModelDefinition.EventBufferCount - 1)
         {
             Singleton<RealTimePredictionManager>.Instance.report_model(Identifier);
@@ -449,14 +448,14 @@ public class PredictionModel
         {
             CircularBuffer<object> buffer;
             if ((Data.TryGetValue(
-                (int)RealTimePredictionManager.BaseParameterTypes.NumberOfEvents, out buffer)) == false)
+                (int)RealTimePredictionManager.BaseParameterTypes.EventCount, out buffer)) == false)
             {
                 buffer = new CircularBuffer<object>(ModelDefinition.EventBufferCount);
             }
             
             if (buffer.Count > 0)
             {
-                // TotalEventCount resumes from the last stored NumberOfEvents value, the newest
+                // TotalEventCount resumes from the last stored EventCount value, the newest
                 // count.
                 TotalEventCount = Convert.ToInt32(buffer[buffer.Count - 1]);
             }
