@@ -67,7 +67,12 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    f.SetValue(to, f.GetValue(from));
+                    // As Unity: only serialized fields are copied (lists and arrays as copies); the rest keep the new object's initial values.
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) { continue; }
+                    object value = f.GetValue(from);
+                    if (value is Array array) { value = array.Clone(); }
+                    else if (value is IList && value.GetType().IsGenericType) { value = Activator.CreateInstance(value.GetType(), value); }
+                    f.SetValue(to, value);
                 }
             }
             return to;
@@ -97,7 +102,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        private bool m_enabled = true;
+        [SerializeField] private bool m_enabled = true;
         public bool enabled
         {
             get { return m_enabled; }
