@@ -67,12 +67,9 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    // As Unity: only serialized fields are copied (lists and arrays as copies); the rest keep the new object's initial values.
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) { continue; }
-                    object value = f.GetValue(from);
-                    if (value is Array array) { value = array.Clone(); }
-                    else if (value is IList && value.GetType().IsGenericType) { value = Activator.CreateInstance(value.GetType(), value); }
-                    f.SetValue(to, value);
+                    // As Unity: a script's private field without [SerializeField] keeps the new object's own value.
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false) && t.Assembly != typeof(Object).Assembly) { continue; }
+                    f.SetValue(to, f.GetValue(from));
                 }
             }
             return to;
@@ -102,7 +99,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        [SerializeField] private bool m_enabled = true;
+        private bool m_enabled = true;
         public bool enabled
         {
             get { return m_enabled; }
