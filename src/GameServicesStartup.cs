@@ -33,6 +33,7 @@ public class GameServicesStartup : MonoBehaviour
         if (Debug.isDebugBuild)
         {
             DebugMenuDisplay.Instance.enabled = true;
+            ErrorDisplay.Instance.initialize();
         }
     }
 }
