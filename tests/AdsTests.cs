@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,5 +23,103 @@ public class AdvertiserIdTests : EngineTest
         Assert.EndsWith(" : " + DeviceUtilities.AdvertiserID, history[1]);
         Assert.Equal(DeviceUtilities.AdvertiserID, PlayerPrefs.GetString(LAST_KEY));
         Assert.Equal(string.Join("|", history), PlayerPrefs.GetString(HISTORY_KEY));
+    }
+}
+
+public class AdLimiterTests : EngineTest
+{
+    private static T limiter<T>(params string[] pairs) where T : AdLimiter, new()
+    {
+        var limiter = new T();
+        var parameters = new Dictionary<string, object>();
+        for (int i = 0; i < pairs.Length; i += 2) { parameters[pairs[i]] = pairs[i + 1]; }
+        limiter.parse_parameters(parameters);
+        return limiter;
+    }
+
+    private static bool attempt(AdLimiterSet set, AdLimiterSet global_set)
+    {
+        bool show = set.should_show(global_set);
+        if (show) { set.shown(global_set); }
+        return show;
+    }
+
+    [Fact]
+    public void a_global_timeout_and_a_per_period_limit_decide_over_a_run_of_attempts()
+    {
+        var global_set = new AdLimiterSet();
+        global_set.add_limiter(limiter<AdLimiterTimeout>("Seconds", "3"));
+        var set = new AdLimiterSet();
+        set.add_limiter(limiter<AdLimiterMaxPerPeriod>("Times", "2", "Seconds", "9"));
+
+        var shown_at = new List<float>();
+        EngineLoop.run_seconds(0.5f);
+        for (int i = 0; i < 10; i++)
+        {
+            if (attempt(set, global_set)) { shown_at.Add(Mathf.Round(Time.time * 10f) / 10f); }
+            EngineLoop.run_seconds(2f);
+        }
+        // Refused inside the 3 s timeout; at 12.5 the timeout passes but two shows are in the last 9 s.
+        Assert.Equal(new[] { 4.5f, 8.5f, 14.5f, 18.5f }, shown_at);
+    }
+
+    [Fact]
+    public void a_set_that_ignores_the_global_limiters_neither_waits_for_them_nor_counts_in_them()
+    {
+        var global_set = new AdLimiterSet();
+        global_set.add_limiter(limiter<AdLimiterTimeout>("Seconds", "3"));
+        var set = new AdLimiterSet();
+        var ignoring_set = new AdLimiterSet();
+        ignoring_set.add_limiter(new AdLimiterIgnoreGlobal());
+        var online_set = new AdLimiterSet();
+        online_set.add_limiter(new AdLimiterHasInternet());
+
+        EngineLoop.run_seconds(3.5f);
+        Assert.True(attempt(set, global_set));
+        EngineLoop.run_seconds(2f);
+        Assert.False(attempt(set, global_set));
+        Assert.True(attempt(ignoring_set, global_set));
+        EngineLoop.run_seconds(2f);
+        Assert.True(attempt(set, global_set));
+        NetworkStateManager.DebugConnectedState = false;
+        Assert.False(attempt(online_set, null));
+        NetworkStateManager.DebugConnectedState = null;
+    }
+}
+
+public class InternalBannerTests : EngineTest
+{
+    private class Receiver : MonoBehaviour
+    {
+        public readonly List<string> Clicks = new List<string>();
+        private void banner_clicked_listener(string source) { Clicks.Add(source); }
+    }
+
+    [Fact]
+    public void a_tap_on_the_banner_raises_its_event_and_opens_the_store_page()
+    {
+        NetworkStateManager.DebugConnectedState = true;
+        start_services();
+        var receiver = new GameObject("AdCallbacks").AddComponent<Receiver>();
+        var banner = ScriptableObject.CreateInstance<InternalBanner>();
+        typeof(InternalBanner).GetField("m_banner_list", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(banner, new List<InternalBanner.Banner> { new InternalBanner.Banner("promo", 0, AppType.PromotedApp2, true) });
+        banner.initialize("AdCallbacks");
+        var touched = new List<AppType>();
+        System.Action<AppType> listener = (app) => touched.Add(app);
+        InternalBanner.OnTouchedBannerEvent += listener;
+
+        IBanner ibanner = banner;
+        Assert.True(ibanner.enable(30, AdSystemBannerPosition.Bottom, "HasInternet"));
+        ibanner.show();
+        Application.OpenedURLs.Clear();
+        Input.touch(new Vector2(640f, 50f), TouchPhase.Ended);
+        EngineLoop.run_frame();
+        InternalBanner.OnTouchedBannerEvent -= listener;
+        NetworkStateManager.DebugConnectedState = null;
+
+        Assert.Equal(new[] { AppType.PromotedApp2 }, touched);
+        Assert.Equal(new[] { "InternalBanner" }, receiver.Clicks);
+        Assert.Equal(new[] { "https://store.example/apps/details?id=com.gameservices.promoted2" }, Application.OpenedURLs);
     }
 }
