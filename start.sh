@@ -13,6 +13,6 @@ port="${GAME_SERVICES_PORT:-8765}"
 export GAME_SERVICES_SERVER="http://127.0.0.1:$port"
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" &
 server=$!
-trap 'kill $server' EXIT
+trap 'kill $server 2>/dev/null || true' EXIT
 for i in $(seq 50); do (echo > "/dev/tcp/127.0.0.1/$port") 2>/dev/null && break; sleep 0.1; done
 dotnet example/bin/Debug/net10.0/Example.dll "$@"

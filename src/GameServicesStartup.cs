@@ -17,7 +17,26 @@ public class GameServicesStartup : MonoBehaviour
         SessionManager.OnApplicationQuitEvent += () => Debug.Log("GameServicesStartup: application quit after " + SessionManager.TotalSecondsInGame + " seconds in game");
         Debug.Log("GameServicesStartup: session " + SessionManager.get_num_sessions_played() + ", " + SessionManager.TotalSecondsInGame + " seconds in game so far");
 
+        // Advertiser id: the change tracker listens before the id is first read; Soomla is given it.
+        AdvertiserIdChangeTracker.Instance.initialize();
+        GCSoomla.Instance.initialize(DeviceUtilities.AdvertiserID);
+
         // Coroutines of the plain-class managers run on this persistent object.
         CoroutineManager.Instance.enabled = true;
+
+        // Network time: NetworkStateManager comes up with it (DNS of the NTP names, connection tests).
+        NetworkStateManager.OnConnectedEvent += (is_connected) => Debug.Log("GameServicesStartup: network connected: " + is_connected);
+        NetworkTime.on_date_query_success_event += (date) => Debug.Log("GameServicesStartup: network date confirmed: " + date.ToString("u"));
+        NetworkTime.initialize();
+
+        // Metrics: the adapters of the MetricsAdapterConfig asset; events tracked before this are replayed.
+        Metrics.initialize(DeviceUtilities.AdvertiserID, SessionManager.get_num_sessions_played() == 1, Debug.isDebugBuild);
+
+        // Debug builds: the debug menu and the error console with its log file.
+        if (Debug.isDebugBuild)
+        {
+            DebugMenuDisplay.Instance.enabled = true;
+            ErrorDisplay.Instance.initialize();
+        }
     }
 }
