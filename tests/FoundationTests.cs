@@ -10,6 +10,8 @@ public class SessionTests : EngineTest
     public void sessions_are_counted_across_starts_and_time_in_game_is_saved_on_pause()
     {
         var events = new List<string>();
+        // A new process starts a new session on resume; other tests in this process may have changed that.
+        SessionManager.set_start_new_session_on_resume(true);
         start_services();
         SessionManager.OnApplicationPauseEvent += (n) => events.Add("pause:" + n);
         SessionManager.OnApplicationResumeEvent += (n) => events.Add("resume:" + n);
