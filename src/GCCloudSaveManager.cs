@@ -109,7 +109,7 @@ public static class GCCloudSaveManager
 		}
 		catch (System.ArgumentException e)
 		{
-			invoke_post_failed(e.Message);
+			s_header_info_load_failed_event?.Invoke(e.Message);
 		}
 	}
 
@@ -179,6 +179,9 @@ public static class GCCloudSaveManager
 
 			if (!NetworkStateManager.isConnected || s_is_posting_data)
 			{
+				// Queued posts go out when the connection comes up (one listener however many are queued).
+				NetworkStateManager.OnConnectedEvent -= on_network_connected_changed_listener;
+				NetworkStateManager.OnConnectedEvent += on_network_connected_changed_listener;
 				s_post_data_queue.Enqueue(post_data);
 				return;
 			}
