@@ -39,6 +39,7 @@ public static class HttpServer
     public static WebApplication start(int port)
     {
         MetricsService.add_routes();
+        CloudDataService.add_routes();
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
         builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
@@ -75,7 +76,7 @@ public static class HttpServer
         if (CryptoUtilities.gc_hash_crypt(key, keys.ToArray()) != key) { return error(INVALID_KEY, "Invalid key"); }
 
         object action;
-        data.TryGetValue("action", out action);
+        if (!data.TryGetValue("action", out action)) { data.TryGetValue("ActionType", out action); }
         if (!(action is string)) { return error(MISSING_ACTION, "Missing action"); }
         Handler handler;
         lock (s_routes) { s_routes.TryGetValue(path + "?" + action, out handler); }
