@@ -107,6 +107,14 @@ public abstract class ABVariable<T> : ABVariableBase
 
     [Conditional("DEBUG")]
     [Conditional("UNITY_EDITOR")]
+    public void debug_set_value(T val)
+    {
+        OverrideEnabled = true;
+        m_value = val;
+    }
+
+    [Conditional("DEBUG")]
+    [Conditional("UNITY_EDITOR")]
     public virtual void debug_clear_set_value()
     {
         // The next Value read pulls the Leanplum value again.

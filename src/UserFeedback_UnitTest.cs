@@ -16,6 +16,8 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 	
 	private bool m_received_response = false;
 	private bool m_created_error_display_file = false;
+	private bool m_created_manifest_file = false;
+	private static string ManifestPath { get { return Path.Combine(DownloadManager.Instance.CacheDirectory, DownloadManager.MANIFEST_FILE_NAME); } }
 	
 	
 	public UserFeedback_UnitTest() {}
@@ -40,6 +42,15 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 			}
 		}
 		catch(Exception) { }
+
+		// The mail attaches the cached DLC manifest as well: a device that has not downloaded DLC yet gets a small valid one.
+		if(!File.Exists(ManifestPath))
+		{
+			Directory.CreateDirectory(DownloadManager.Instance.CacheDirectory);
+			File.WriteAllText(ManifestPath, "{\"base_info\": {\"dlc_system_version\": 1, \"manifest_file_version\": 1}, \"bundles_info\": [{\"bundle_id\": \"unit_test\", \"major_bundle_versions\": {\"1\": " +
+				"{\"minor_bundle_version\": 0, \"size_in_bytes\": 4, \"md5\": \"" + new string('0', 32) + "\", \"min_app_version\": \"1.0\", \"chunk_info\": [{\"size_in_bytes\": 4, \"md5\": \"" + new string('0', 32) + "\"}]}}}]}");
+			m_created_manifest_file = true;
+		}
 	}
 	
 	
@@ -50,6 +61,7 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 		try
 		{
 			if(m_created_error_display_file == true) File.Delete(ErrorDisplay.SaveFilePath);
+			if(m_created_manifest_file == true) File.Delete(ManifestPath);
 		}
 		catch(Exception) { }		
 	}
@@ -73,14 +85,36 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 	public void test_is_available()
 	{
 		// Check initial state
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value("default_email");
+		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value("steve@steve.steve");
+		ABVariables.FEEDBACK_SENDER_HOST.debug_set_value("localhost");
+		ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value("password");
+		ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value("user");
+		ABVariables.FEEDBACK_SENDER_PORT.debug_set_value(587);
+		ABVariables.FEEDBACK_FAIL_LIMIT.debug_set_value(1);
 		UnitTest.Assert.isTrue(Singleton<UserFeedback>.Instance.IsAvailable);
+
+		// Each blank setting makes it unavailable
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value("default_email");
+		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value("steve@steve.steve");
+		ABVariables.FEEDBACK_SENDER_HOST.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_SENDER_HOST.debug_set_value("localhost");
+		ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value("password");
+		ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value("user");
+		ABVariables.FEEDBACK_SENDER_PORT.debug_set_value(0);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
+		ABVariables.FEEDBACK_SENDER_PORT.debug_set_value(587);
 		UnitTest.Assert.isTrue(Singleton<UserFeedback>.Instance.IsAvailable);
 
 		// Check that a cancelled send disables, and a completed send enables
@@ -149,24 +183,22 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 
 	private void on_send_complete_listener_sender(UserFeedback.ErrorCodes error_code, string result_message)
 	{
-		// These Equals results are discarded. Only the m_received_response flag is actually
-		// checked by the test.
-		error_code.Equals(UserFeedback.ErrorCodes.InvalidSenderEmail);
-		Equals(result_message, UserFeedback.SEND_RESULT_TEXT_VALUES[UserFeedback.ErrorCodes.InvalidSenderEmail]);
+		UnitTest.Assert.isEqual(UserFeedback.ErrorCodes.InvalidSenderEmail, error_code);
+		UnitTest.Assert.isEqual(UserFeedback.SEND_RESULT_TEXT_VALUES[UserFeedback.ErrorCodes.InvalidSenderEmail], result_message);
 		m_received_response = true;
 	}
 
 	private void on_send_complete_listener_subject(UserFeedback.ErrorCodes error_code, string result_message)
 	{
-		error_code.Equals(UserFeedback.ErrorCodes.InvalidSubject);
-		Equals(result_message, UserFeedback.SEND_RESULT_TEXT_VALUES[UserFeedback.ErrorCodes.InvalidSubject]);
+		UnitTest.Assert.isEqual(UserFeedback.ErrorCodes.InvalidSubject, error_code);
+		UnitTest.Assert.isEqual(UserFeedback.SEND_RESULT_TEXT_VALUES[UserFeedback.ErrorCodes.InvalidSubject], result_message);
 		m_received_response = true;
 	}
 
 	private void on_send_complete_listener_body(UserFeedback.ErrorCodes error_code, string result_message)
 	{
-		error_code.Equals(UserFeedback.ErrorCodes.InvalidFeedbackBody);
-		Equals(result_message, UserFeedback.SEND_RESULT_TEXT_VALUES[UserFeedback.ErrorCodes.InvalidFeedbackBody]);
+		UnitTest.Assert.isEqual(UserFeedback.ErrorCodes.InvalidFeedbackBody, error_code);
+		UnitTest.Assert.isEqual(UserFeedback.SEND_RESULT_TEXT_VALUES[UserFeedback.ErrorCodes.InvalidFeedbackBody], result_message);
 		m_received_response = true;
 	}
 
@@ -329,7 +361,7 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 		
 		// Only Analytics and the AdManager are setup to return 2 options when live and disabled. The other modules it unit test does the initial setup before a version of this core module shipped,
 		// and so it won't return online/offline stats for these modules. It should at least return the DLC module as installed at least!
-		expected.Equals(not_installed_count);
+		UnitTest.Assert.isEqual(expected, not_installed_count);
 	}
 	
 	
