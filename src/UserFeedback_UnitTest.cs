@@ -17,6 +17,7 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 	private bool m_received_response = false;
 	private bool m_created_error_display_file = false;
 	private bool m_created_manifest_file = false;
+	private Action m_restore_feedback_values = null;
 	private static string ManifestPath { get { return Path.Combine(DownloadManager.Instance.CacheDirectory, DownloadManager.MANIFEST_FILE_NAME); } }
 	
 	
@@ -24,6 +25,17 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 	
 	public override void class_setup()
 	{
+		// The tests set the FEEDBACK_* values one by one; class_shutdown gives the game its own back.
+		string recipient = ABVariables.FEEDBACK_RECIPIENT_EMAIL.Value, sender = ABVariables.FEEDBACK_SENDER_EMAIL.Value, host = ABVariables.FEEDBACK_SENDER_HOST.Value;
+		string password = ABVariables.FEEDBACK_SENDER_PASSWORD.Value, user = ABVariables.FEEDBACK_SENDER_USER_NAME.Value;
+		int port = ABVariables.FEEDBACK_SENDER_PORT.Value, fail_limit = ABVariables.FEEDBACK_FAIL_LIMIT.Value;
+		m_restore_feedback_values = () =>
+		{
+			ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(recipient); ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value(sender); ABVariables.FEEDBACK_SENDER_HOST.debug_set_value(host);
+			ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value(password); ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value(user);
+			ABVariables.FEEDBACK_SENDER_PORT.debug_set_value(port); ABVariables.FEEDBACK_FAIL_LIMIT.debug_set_value(fail_limit);
+		};
+
 		// The UserFeedback system grabs the error message that is being saved to disk. For unit-testing we need to manually create this file, since some tests
 		// may happen before the core exception system has had a chance to create it, which would mean there is no dummy unit test file for us to use to test.
 		try
@@ -64,6 +76,7 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 			if(m_created_manifest_file == true) File.Delete(ManifestPath);
 		}
 		catch(Exception) { }		
+		m_restore_feedback_values();
 	}
 	
 	public override void setup()
@@ -87,8 +100,8 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 		// Check initial state
 		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
-		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value("default_email");
-		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value("steve@steve.steve");
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value("feedback@mail.com");
+		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value("bob@mail.com");
 		ABVariables.FEEDBACK_SENDER_HOST.debug_set_value("localhost");
 		ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value("password");
 		ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value("user");
@@ -99,10 +112,10 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 		// Each blank setting makes it unavailable
 		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
-		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value("default_email");
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value("feedback@mail.com");
 		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
-		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value("steve@steve.steve");
+		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value("bob@mail.com");
 		ABVariables.FEEDBACK_SENDER_HOST.debug_set_value(string.Empty);
 		UnitTest.Assert.isFalse(Singleton<UserFeedback>.Instance.IsAvailable);
 		ABVariables.FEEDBACK_SENDER_HOST.debug_set_value("localhost");
@@ -217,6 +230,7 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 		String temp_body = "This is the stuff being sent in the Unit Test message";
 		
 		String sender_email = "steve@steve.steve";
+		ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value(sender_email);
 
 		
 		MailMessage message = Singleton<UserFeedback>.Instance.create_mock_mail_message(temp_email, temp_subject, temp_body, null);
@@ -393,6 +407,7 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 		// The embedded space makes this address invalid, so the default should be returned.
 		String invalid_email_address = "email @dalratec.com";
 		String mixed_case_email = "Email@DalraTec.com";
+		ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(default_email_address);
 		
 		
 		// Make sure that if not developer is available, and the editor settings are blank, that the default email is the fallback;
