@@ -29,6 +29,9 @@ public class GameServicesStartup : MonoBehaviour
         NetworkTime.on_date_query_success_event += (date) => Debug.Log("GameServicesStartup: network date confirmed: " + date.ToString("u"));
         NetworkTime.initialize();
 
+        // Metrics: the adapters of the MetricsAdapterConfig asset; events tracked before this are replayed.
+        Metrics.initialize(DeviceUtilities.AdvertiserID, SessionManager.get_num_sessions_played() == 1, Debug.isDebugBuild);
+
         // Debug builds: the debug menu and the error console with its log file.
         if (Debug.isDebugBuild)
         {
