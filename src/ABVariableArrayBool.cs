@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ABVariableArrayBool : ABVariableArray<bool>
 {
-    public ABVariableArrayBool(string name, bool[] default_value) : base(name, default_value) {}
+    public ABVariableArrayBool(string name, params bool[] default_value) : base(name, default_value) {}
 
     /// <summary>
     /// An empty or null string gives DefaultValue itself, not a copy. Entries that fail to parse

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ABVariableArrayFloat : ABVariableArray<float>
 {
-    public ABVariableArrayFloat(string name, float[] default_value) : base(name, default_value) {}
+    public ABVariableArrayFloat(string name, params float[] default_value) : base(name, default_value) {}
 
     /// <summary>
     /// An empty or null string gives DefaultValue itself. Entries that fail to parse become 0;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ABVariableArrayInt : ABVariableArray<int>
 {
-    public ABVariableArrayInt(string name, int[] default_value) : base(name, default_value) {}
+    public ABVariableArrayInt(string name, params int[] default_value) : base(name, default_value) {}
 
     /// <summary>
     /// An empty or null string gives DefaultValue itself. Entries that fail to parse become 0, so

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class ABVariableArrayString : ABVariableArray<string>
 {
-    public ABVariableArrayString(string name, string[] default_value) : base(name, default_value) {}
+    public ABVariableArrayString(string name, params string[] default_value) : base(name, default_value) {}
 
     /// <summary>
     /// Elements cannot contain commas, because the comma is the separator; "a,,b" keeps an empty

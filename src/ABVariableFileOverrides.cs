@@ -48,8 +48,13 @@ public class ABVariableFileOverrides
 
     public bool Loaded { get; private set; }
 
+    /// <summary>
+    /// Verbose messages (each value served) are logged only while the file overrides something.
+    /// </summary>
     public static void internal_log(string message, bool verbose)
     {
+        if (verbose && Singleton<ABVariableFileOverrides>.Instance.m_overrides.Count == 0)
+            return;
         LoggerUtilities.log_msg(verbose ? LogLevel.LogVerbose : LogLevel.LogDebug, LOG_SYSTEM_ID, message, null);
     }
 

@@ -1,7 +1,7 @@
 // Stands for the Leanplum SDK for Unity (namespace LeanplumSDK): A/B variables and event tracking. No
-// dashboard is reached: variables keep their code defaults, Start marks the SDK started and raises the
-// started/variables-changed events (handlers added later are called at once, as the SDK does once it has
-// started), and Track records each event in memory.
+// dashboard is reached: variables keep their code defaults, Start raises the started/variables-changed
+// events to the handlers added before it, ForceContentUpdate raises variables-changed again, and Track
+// records each event in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,11 +64,6 @@ namespace LeanplumSDK
 
     public static class Leanplum
     {
-        private static bool s_started;
-        private static Action<bool> s_on_started;
-        private static Action s_on_variables_changed;
-        private static Action s_on_no_downloads_pending;
-
         /// <summary>Stand-in only: each tracked event (name, value, parameters).</summary>
         public static readonly List<Tuple<string, double, Dictionary<string, object>>> TrackedEvents = new List<Tuple<string, double, Dictionary<string, object>>>();
         public static string AppVersion { get; private set; }
@@ -77,9 +72,9 @@ namespace LeanplumSDK
         public static string State { get; private set; }
         public static Dictionary<string, object> UserAttributes { get; private set; } = new Dictionary<string, object>();
 
-        public static event Action<bool> Started { add { s_on_started += value; if (s_started) { value(true); } } remove { s_on_started -= value; } }
-        public static event Action VariablesChanged { add { s_on_variables_changed += value; if (s_started) { value(); } } remove { s_on_variables_changed -= value; } }
-        public static event Action VariablesChangedAndNoDownloadsPending { add { s_on_no_downloads_pending += value; if (s_started) { value(); } } remove { s_on_no_downloads_pending -= value; } }
+        public static event Action<bool> Started;
+        public static event Action VariablesChanged;
+        public static event Action VariablesChangedAndNoDownloadsPending;
 
         public static void SetAppVersion(string version) { AppVersion = version; }
         public static void SetDeviceId(string device_id) { DeviceId = device_id; }
@@ -93,10 +88,9 @@ namespace LeanplumSDK
         {
             UserId = user_id ?? DeviceId;
             SetUserAttributes(attributes);
-            s_started = true;
-            s_on_started?.Invoke(true);
-            s_on_variables_changed?.Invoke();
-            s_on_no_downloads_pending?.Invoke();
+            Started?.Invoke(true);
+            VariablesChanged?.Invoke();
+            VariablesChangedAndNoDownloadsPending?.Invoke();
         }
 
         public static void SetUserId(string user_id) { UserId = user_id; }
@@ -104,7 +98,7 @@ namespace LeanplumSDK
         {
             foreach (var pair in attributes ?? new Dictionary<string, object>()) { UserAttributes[pair.Key] = pair.Value; }
         }
-        public static void ForceContentUpdate() { s_on_variables_changed?.Invoke(); }
+        public static void ForceContentUpdate() { VariablesChanged?.Invoke(); }
 
         public static void AdvanceTo(string state) { State = state; }
         public static void AdvanceTo(string state, IDictionary<string, object> parameters) { State = state; }
