@@ -32,6 +32,23 @@ public class GameServicesStartup : MonoBehaviour
         // Metrics: the adapters of the MetricsAdapterConfig asset; events tracked before this are replayed.
         Metrics.initialize(DeviceUtilities.AdvertiserID, SessionManager.get_num_sessions_played() == 1, Debug.isDebugBuild);
 
+        // A/B variables, player ids, accounts (auto sign-in, token renewal), achievements, leaderboards.
+        Singleton<ABTestManager>.Instance.initialize(DeviceUtilities.AdvertiserID);
+        UserIDs.initialize();
+        AccountsManager.on_account_login_event += (info) => Debug.Log("GameServicesStartup: account login " + info.ErrorCode + ", gc_id " + info.UserID);
+        AccountsManager.on_account_renew_token_finished_event += (renewed) => Debug.Log("GameServicesStartup: account token renewed: " + renewed);
+        Singleton<AccountsManager>.Instance.initialize();
+        if (!Singleton<AccountsManager>.Instance.IsLoggedIn)
+        {
+            // First start (or the saved account is gone): the player gets a device account.
+            Singleton<AccountsManager>.Instance.create_account();
+        }
+        Singleton<AchievementsManager>.Instance.initialize(GooglePlayGamesAchievementsAdapter.ADAPTER_NAME);
+        LeaderboardsManager.initialize();
+
+        // The heartbeat, every 30 s and on resume.
+        Singleton<MetricsHeartbeat>.Instance.initialize();
+
         // Debug builds: the debug menu and the error console with its log file.
         if (Debug.isDebugBuild)
         {

@@ -40,12 +40,14 @@ public static class HttpServer
     {
         MetricsService.add_routes();
         CloudDataService.add_routes();
+        AccountsService.add_routes();
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
         builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
         var app = builder.Build();
         app.Run(async (context) =>
         {
+            if (await AccountsService.serve(context)) { return; }
             string body = await new StreamReader(context.Request.Body, Encoding.UTF8).ReadToEndAsync();
             string reply = answer(context.Request.Path.Value.TrimStart('/'), context.Request.QueryString.Value, body);
             context.Response.ContentType = "application/json";
@@ -94,6 +96,15 @@ public static class HttpServer
             Console.WriteLine("[server] " + path + " " + action + ": " + e);
             return error(SERVER_ERROR, e.Message);
         }
+    }
+
+    /// <summary> The answer of the route of the data's action (the data of an encrypted call). </summary>
+    public static Dictionary<string, object> handle(string path, Dictionary<string, object> data)
+    {
+        Handler handler;
+        lock (s_routes) { s_routes.TryGetValue(path + "?" + data.GetValueOrDefault("action"), out handler); }
+        if (handler == null) { throw new ServerError(INVALID_ACTION, "Invalid action " + path); }
+        return handler(data);
     }
 
     private static string signed(Dictionary<string, object> data)
