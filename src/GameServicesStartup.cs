@@ -38,11 +38,6 @@ public class GameServicesStartup : MonoBehaviour
         AccountsManager.on_account_login_event += (info) => Debug.Log("GameServicesStartup: account login " + info.ErrorCode + ", gc_id " + info.UserID);
         AccountsManager.on_account_renew_token_finished_event += (renewed) => Debug.Log("GameServicesStartup: account token renewed: " + renewed);
         Singleton<AccountsManager>.Instance.initialize();
-        if (!Singleton<AccountsManager>.Instance.IsLoggedIn)
-        {
-            // First start (or the saved account is gone): the player gets a device account.
-            Singleton<AccountsManager>.Instance.create_account();
-        }
         Singleton<AchievementsManager>.Instance.initialize(GooglePlayGamesAchievementsAdapter.ADAPTER_NAME);
         LeaderboardsManager.initialize();
 

@@ -40,10 +40,11 @@ public abstract class IdentityTest : ServerTest, IDisposable
         typeof(Singleton<T>).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
-    /// <summary> Starts the services, which give a first start its device account, and waits for the session keys to reach the server. </summary>
+    /// <summary> Starts the services, creates a device account and waits for its session keys to reach the server. </summary>
     protected void start_with_account()
     {
         start_services();
+        Accounts.create_account();
         Assert.True(wait_for(() => Logins.Count > 0));
         Assert.Equal(AccountsApiRelay.ErrorCode.None, Logins[0].ErrorCode);
         Thread.Sleep(300);
@@ -59,7 +60,7 @@ public abstract class IdentityTest : ServerTest, IDisposable
 public class AccountsTests : IdentityTest
 {
     [Fact]
-    public void a_device_account_is_created_at_first_start_and_its_token_renewed_after_a_restart()
+    public void a_device_account_is_created_and_its_token_renewed_after_a_restart()
     {
         start_with_account();
         string gc_id = Accounts.GCID, token = Accounts.SessionToken;

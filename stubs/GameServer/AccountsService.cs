@@ -43,6 +43,7 @@ public static class AccountsService
 
     public static void add_routes()
     {
+        CloudDataService.AccountOf = (token) => { lock (s_lock) { return s_sessions.TryGetValue(token ?? "", out Account account) ? account.GCID : null; } };
         add("account/username_check", (d) => free(text(d, "username")) ? reply("valid_user", true) : reply("valid_user", false, "suggested", suggest(text(d, "username"))));
         add("account/create", create);
         add("account/login", (d) => start_session(find_login(d), d));

@@ -102,7 +102,7 @@ public static class HttpServer
     public static Dictionary<string, object> handle(string path, Dictionary<string, object> data)
     {
         Handler handler;
-        lock (s_routes) { s_routes.TryGetValue(path + "?" + data.GetValueOrDefault("action"), out handler); }
+        lock (s_routes) { s_routes.TryGetValue(path + "?" + (data.GetValueOrDefault("action") ?? data.GetValueOrDefault("ActionType")), out handler); }
         if (handler == null) { throw new ServerError(INVALID_ACTION, "Invalid action " + path); }
         return handler(data);
     }
