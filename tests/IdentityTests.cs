@@ -131,6 +131,7 @@ public class AccountsTests : IdentityTest
 
         Assert.Equal(new object[] { AccountsApiRelay.ErrorCode.None, AccountsApiRelay.ErrorCode.None }, results);
         Assert.Equal(new[] { AccountServiceType.GooglePlayGames }, Accounts.get_current_attached_services());
+        Assert.Equal(new[] { "FriendOne", "FriendTwo" }, GCGooglePlayGamesManager.Instance.get_friends_sorted_by_name().Select((f) => f.UserName));
         Assert.Equal(PlayGamesPlatform.Instance.localUser.id, PlayerPrefs.GetString(AccountsManager.SAVE_KEY_PREFIX + "GooglePlayGamesuser_id"));
     }
 
