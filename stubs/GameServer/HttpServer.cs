@@ -39,6 +39,8 @@ public static class HttpServer
     public static WebApplication start(int port)
     {
         MetricsService.add_routes();
+        CloudDataService.add_routes();
+        AccountsService.add_routes();
         PredictionService.add_routes();
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
@@ -46,6 +48,7 @@ public static class HttpServer
         var app = builder.Build();
         app.Run(async (context) =>
         {
+            if (await AccountsService.serve(context)) { return; }
             string body = await new StreamReader(context.Request.Body, Encoding.UTF8).ReadToEndAsync();
             string reply = answer(context.Request.Path.Value.TrimStart('/'), context.Request.QueryString.Value, body);
             context.Response.ContentType = "application/json";
@@ -76,7 +79,7 @@ public static class HttpServer
         if (CryptoUtilities.gc_hash_crypt(key, keys.ToArray()) != key) { return error(INVALID_KEY, "Invalid key"); }
 
         object action;
-        data.TryGetValue("action", out action);
+        if (!data.TryGetValue("action", out action)) { data.TryGetValue("ActionType", out action); }
         if (!(action is string)) { return error(MISSING_ACTION, "Missing action"); }
         Handler handler;
         lock (s_routes) { s_routes.TryGetValue(path + "?" + action, out handler); }
@@ -94,6 +97,15 @@ public static class HttpServer
             Console.WriteLine("[server] " + path + " " + action + ": " + e);
             return error(SERVER_ERROR, e.Message);
         }
+    }
+
+    /// <summary> The answer of the route of the data's action (the data of an encrypted call). </summary>
+    public static Dictionary<string, object> handle(string path, Dictionary<string, object> data)
+    {
+        Handler handler;
+        lock (s_routes) { s_routes.TryGetValue(path + "?" + (data.GetValueOrDefault("action") ?? data.GetValueOrDefault("ActionType")), out handler); }
+        if (handler == null) { throw new ServerError(INVALID_ACTION, "Invalid action " + path); }
+        return handler(data);
     }
 
     private static string signed(Dictionary<string, object> data)

@@ -38,8 +38,12 @@ public static class AccountsService
     private static readonly Dictionary<string, byte[][]> s_keys = new Dictionary<string, byte[][]>();
     private static readonly Dictionary<string, string> s_nonces = new Dictionary<string, string>();
 
+    /// <summary> Each heartbeat received, as posted. </summary>
+    public static readonly List<string> Heartbeats = new List<string>();
+
     public static void add_routes()
     {
+        CloudDataService.AccountOf = (token) => { lock (s_lock) { return s_sessions.TryGetValue(token ?? "", out Account account) ? account.GCID : null; } };
         add("account/username_check", (d) => free(text(d, "username")) ? reply("valid_user", true) : reply("valid_user", false, "suggested", suggest(text(d, "username"))));
         add("account/create", create);
         add("account/login", (d) => start_session(find_login(d), d));
@@ -69,7 +73,9 @@ public static class AccountsService
         if (context.Request.Host.Host.StartsWith("heartbeat"))
         {
             await context.Request.Body.CopyToAsync(body);
-            Console.WriteLine("[server] heartbeat " + Encoding.UTF8.GetString(body.ToArray()));
+            string beat = Encoding.UTF8.GetString(body.ToArray());
+            lock (Heartbeats) { Heartbeats.Add(beat); }
+            Console.WriteLine("[server] heartbeat " + beat);
             await context.Response.WriteAsync("1");
             return true;
         }
@@ -106,9 +112,9 @@ public static class AccountsService
         {
             result = HttpServer.handle(path, data);
         }
-        catch (ServerError e)
+        catch (Exception e)
         {
-            return error(e.Code, e.Message);
+            return error(e is ServerError ? ((ServerError)e).Code : HttpServer.SERVER_ERROR, e.Message);
         }
         binary = true;
         byte[] encrypted_reply;
