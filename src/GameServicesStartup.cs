@@ -41,6 +41,13 @@ public class GameServicesStartup : MonoBehaviour
         Singleton<AchievementsManager>.Instance.initialize(GooglePlayGamesAchievementsAdapter.ADAPTER_NAME);
         LeaderboardsManager.initialize();
 
+        // Cloud save: the header of the account's saves loads once the account is logged in.
+        GCCloudSaveManager.OnHeaderInfoLoadSuccessEvent += () => Debug.Log("GameServicesStartup: cloud save header loaded, save types: " + string.Join(", ", GCCloudSaveManager.get_header().Keys));
+        AccountsManager.on_account_login_event -= load_cloud_save_header;
+        AccountsManager.on_account_login_event += load_cloud_save_header;
+        AccountsManager.on_account_renew_token_finished_event -= load_cloud_save_header;
+        AccountsManager.on_account_renew_token_finished_event += load_cloud_save_header;
+
         // Real-time prediction: a model per definition of its asset; the A/B-chosen ones track metric events.
         RealTimePredictionManager.on_model_result_received_event += (model, result) => Debug.Log("GameServicesStartup: prediction " + model + ": " + result.to_json());
         Singleton<RealTimePredictionManager>.Instance.initialize();
@@ -55,6 +62,22 @@ public class GameServicesStartup : MonoBehaviour
         {
             DebugMenuDisplay.Instance.enabled = true;
             ErrorDisplay.Instance.initialize();
+        }
+    }
+
+    private static void load_cloud_save_header(AccountResponseInfo login)
+    {
+        if (login.ErrorCode == AccountsApiRelay.ErrorCode.None)
+        {
+            GCCloudSaveManager.load_header();
+        }
+    }
+
+    private static void load_cloud_save_header(bool renewed)
+    {
+        if (renewed)
+        {
+            GCCloudSaveManager.load_header();
         }
     }
 }
