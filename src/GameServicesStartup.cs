@@ -41,6 +41,11 @@ public class GameServicesStartup : MonoBehaviour
         Singleton<AchievementsManager>.Instance.initialize(GooglePlayGamesAchievementsAdapter.ADAPTER_NAME);
         LeaderboardsManager.initialize();
 
+        // Sweepstakes (the cached promotion, the stored personal info); the consent dialog shows until answered.
+        Singleton<SweepstakesManager>.Instance.initialize();
+        gameObject.AddComponent<NativeUtilitiesCallbackManager>();
+        TermsOfServiceManager.OnGDPRPermissionObtained += (granted) => Debug.Log("GameServicesStartup: terms of service consent: " + granted);
+
         // The heartbeat, every 30 s and on resume.
         Singleton<MetricsHeartbeat>.Instance.initialize();
 

@@ -658,7 +658,10 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 		// Cache the data.
 		CurrentAvailableEntries = available_entries;
 
-		// Update the helper things we had cached on the sweepstakes side of things.
+		// Update the helper things we had cached on the sweepstakes side of things; one not listed has none left.
+		foreach (Sweepstake sweeps in m_current_active_sweepstakes.Where(x => !available_entries.ContainsKey(x.SweepstakeGUID))) {
+			sweeps.set_available_entries(new List<EntryInfo>());
+		}
 		foreach (var kvp in available_entries) {
 			Sweepstake sweeps = m_current_active_sweepstakes.Find(x => x.SweepstakeGUID == kvp.Key);
 			if (sweeps == null) {

@@ -41,6 +41,7 @@ public static class HttpServer
         MetricsService.add_routes();
         CloudDataService.add_routes();
         AccountsService.add_routes();
+        SweepstakesService.add_routes();
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
         builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
