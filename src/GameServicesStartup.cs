@@ -46,6 +46,12 @@ public class GameServicesStartup : MonoBehaviour
         gameObject.AddComponent<NativeUtilitiesCallbackManager>();
         TermsOfServiceManager.OnGDPRPermissionObtained += (granted) => Debug.Log("GameServicesStartup: terms of service consent: " + granted);
 
+        // Real-time prediction: a model per definition of its asset; the A/B-chosen ones track metric events.
+        RealTimePredictionManager.on_model_result_received_event += (model, result) => Debug.Log("GameServicesStartup: prediction " + model + ": " + result.to_json());
+        Singleton<RealTimePredictionManager>.Instance.initialize();
+        foreach (string model in ABVariables.REAL_TIME_PREDICTION_MODELS_TO_ACTIVATE.Value.Split(','))
+            Singleton<RealTimePredictionManager>.Instance.start_model_tracking(model.Trim());
+
         // The heartbeat, every 30 s and on resume.
         Singleton<MetricsHeartbeat>.Instance.initialize();
 

@@ -42,6 +42,7 @@ public static class HttpServer
         CloudDataService.add_routes();
         AccountsService.add_routes();
         SweepstakesService.add_routes();
+        PredictionService.add_routes();
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
         builder.WebHost.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, port));
