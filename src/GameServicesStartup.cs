@@ -48,6 +48,11 @@ public class GameServicesStartup : MonoBehaviour
         AccountsManager.on_account_renew_token_finished_event -= load_cloud_save_header;
         AccountsManager.on_account_renew_token_finished_event += load_cloud_save_header;
 
+        // Sweepstakes (the cached promotion, the stored personal info); the consent dialog shows until answered.
+        Singleton<SweepstakesManager>.Instance.initialize();
+        gameObject.AddComponent<NativeUtilitiesCallbackManager>();
+        TermsOfServiceManager.OnGDPRPermissionObtained += (granted) => Debug.Log("GameServicesStartup: terms of service consent: " + granted);
+
         // Real-time prediction: a model per definition of its asset; the A/B-chosen ones track metric events.
         RealTimePredictionManager.on_model_result_received_event += (model, result) => Debug.Log("GameServicesStartup: prediction " + model + ": " + result.to_json());
         Singleton<RealTimePredictionManager>.Instance.initialize();
