@@ -44,6 +44,10 @@ public class GameServicesStartup : MonoBehaviour
         // The heartbeat, every 30 s and on resume.
         Singleton<MetricsHeartbeat>.Instance.initialize();
 
+        // In-app purchases: the prefab's offers on this platform's store, connected once the network is up.
+        IAPManager.on_initialized_event += () => Debug.Log("GameServicesStartup: IAP initialized with offers " + string.Join(", ", IAPManager.Instance.get_all_offer_ids()));
+        IAPManager.Instance.initialize();
+
         // Debug builds: the debug menu and the error console with its log file.
         if (Debug.isDebugBuild)
         {

@@ -394,9 +394,10 @@ public class IAPManager : MonoBehaviour, System.Collections.Generic.IEnumerable<
         {
         }
 
-        // Lifetime count and spend change only in memory here; this class never writes them back
-        // to SaveSystem.
+        // Lifetime count and spend are written back to SaveSystem, so they last across launches.
         LifetimeIAPUSDSpent += usdPrice;
+        SaveSystem.set_int(IAPManager.LIFETIME_IAP_TOTAL_KEY, LifetimeIAPsCompleted);
+        SaveSystem.set_float(IAPManager.LIFETIME_IAP_USD_SPENT, LifetimeIAPUSDSpent);
 
         this.update_iap_history(offer.Name, true);
 
