@@ -18,7 +18,12 @@ public abstract class MetricsAdapterBase : ScriptableObject, IMetricsAdapter
 
 	public abstract bool can_send_event();
 
-	public abstract void set_random_sampling_threshold(int threshold);
+	/// <summary>
+	/// Adapters that sample their events keep the threshold; the others send every event.
+	/// </summary>
+	public virtual void set_random_sampling_threshold(int threshold)
+	{
+	}
 
 	public virtual void set_user_id(string user_id)
 	{
