@@ -69,7 +69,11 @@ namespace UnityEngine
                 {
                     // As Unity: a script's private field without [SerializeField] keeps the new object's own value.
                     if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false) && t.Assembly != typeof(Object).Assembly) { continue; }
-                    f.SetValue(to, f.GetValue(from));
+                    object value = f.GetValue(from);
+                    // Serialized lists and arrays are copied, not shared, as Unity does.
+                    if (value is Array array) { value = array.Clone(); }
+                    else if (value is IList && value.GetType().IsGenericType) { value = Activator.CreateInstance(value.GetType(), value); }
+                    f.SetValue(to, value);
                 }
             }
             return to;
