@@ -123,3 +123,43 @@ public class InternalBannerTests : EngineTest
         Assert.Equal(new[] { "https://store.example/apps/details?id=com.gameservices.promoted2" }, Application.OpenedURLs);
     }
 }
+
+public class AdAdapterTests : EngineTest
+{
+    [Fact]
+    public void adapters_reach_their_bridges_with_the_app_ids()
+    {
+        NetworkStateManager.DebugConnectedState = true;
+        start_services();
+        AndroidJavaObject.Calls.Clear();
+        var iron = ScriptableObject.CreateInstance<IronSourceAdapter>();
+        iron.initialize("AdCallbacks");
+        Assert.True(((IBanner)iron).enable(30, AdSystemBannerPosition.Bottom, "main_banner"));
+        ((IInterstitial)iron).cache("level_end", "level_end");
+        ((IInterstitial)iron).show("level_end", "level_end");
+        ((IIncentivized)iron).show("bonus", "rewarded_video");
+        ((IIncentivized)iron).show("wall", "main_offerwall");
+        EngineLoop.run_seconds(15.1f);
+        var mopub = ScriptableObject.CreateInstance<MoPubAdapter>();
+        mopub.initialize("AdCallbacks");
+        Assert.False(((IBanner)mopub).enable(30, AdSystemBannerPosition.Top, ""));
+        AndroidJavaObject.Proxies.Last().Invoke("onInitialized", new object[0]);
+        Assert.True(((IBanner)mopub).enable(30, AdSystemBannerPosition.Top, ""));
+        NetworkStateManager.DebugConnectedState = null;
+
+        const string iron_plugin = "com.dalratec.GCIronSourceAndroid.instance.";
+        const string mopub_banner = "com.dalratec.GCMoPubBanner.instance.";
+        string[] expected = {
+            iron_plugin + "init(ironsource_placeholder, " + UserIDs.get_user_id(UserIDType.UserGUID) + ")",
+            iron_plugin + "create_banner(1, main_banner)",
+            iron_plugin + "request_interstitial(level_end, level_end, True)",
+            iron_plugin + "request_interstitial(level_end, level_end, False)",
+            iron_plugin + "request_incentivized(bonus, rewarded_video, False)",
+            iron_plugin + "show_offerwall(wall)",
+            iron_plugin + "check_offerwall_account()",
+            "com.dalratec.GCMoPub.initialize_mopub_sdk_with_configuration(mopub_banner_placeholder, proxy com.dalratec.GCMoPubInitializeCallback)",
+            mopub_banner + "init_banner(mopub_banner_placeholder)",
+            mopub_banner + "banner_enable(30, 0)" };
+        Assert.Equal(expected, AndroidJavaObject.Calls.Where(c => expected.Contains(c)).Distinct());
+    }
+}
