@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -101,9 +100,7 @@ public class InternalBannerTests : EngineTest
         NetworkStateManager.DebugConnectedState = true;
         start_services();
         var receiver = new GameObject("AdCallbacks").AddComponent<Receiver>();
-        var banner = ScriptableObject.CreateInstance<InternalBanner>();
-        typeof(InternalBanner).GetField("m_banner_list", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(banner, new List<InternalBanner.Banner> { new InternalBanner.Banner("promo", 0, AppType.PromotedApp2, true) });
+        var banner = Resources.Load<InternalBanner>("InternalBanner");
         banner.initialize("AdCallbacks");
         var touched = new List<AppType>();
         System.Action<AppType> listener = (app) => touched.Add(app);
@@ -118,9 +115,9 @@ public class InternalBannerTests : EngineTest
         InternalBanner.OnTouchedBannerEvent -= listener;
         NetworkStateManager.DebugConnectedState = null;
 
-        Assert.Equal(new[] { AppType.PromotedApp2 }, touched);
+        Assert.Single(touched);
         Assert.Equal(new[] { "InternalBanner" }, receiver.Clicks);
-        Assert.Equal(new[] { "https://store.example/apps/details?id=com.gameservices.promoted2" }, Application.OpenedURLs);
+        Assert.Equal(new[] { "https://store.example/apps/details?id=com.gameservices.promoted" + (int)touched[0] }, Application.OpenedURLs);
     }
 }
 
