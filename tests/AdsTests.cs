@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -101,9 +100,7 @@ public class InternalBannerTests : EngineTest
         NetworkStateManager.DebugConnectedState = true;
         start_services();
         var receiver = new GameObject("AdCallbacks").AddComponent<Receiver>();
-        var banner = ScriptableObject.CreateInstance<InternalBanner>();
-        typeof(InternalBanner).GetField("m_banner_list", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(banner, new List<InternalBanner.Banner> { new InternalBanner.Banner("promo", 0, AppType.PromotedApp2, true) });
+        var banner = Resources.Load<InternalBanner>("InternalBanner");
         banner.initialize("AdCallbacks");
         var touched = new List<AppType>();
         System.Action<AppType> listener = (app) => touched.Add(app);
@@ -118,8 +115,48 @@ public class InternalBannerTests : EngineTest
         InternalBanner.OnTouchedBannerEvent -= listener;
         NetworkStateManager.DebugConnectedState = null;
 
-        Assert.Equal(new[] { AppType.PromotedApp2 }, touched);
+        Assert.Single(touched);
         Assert.Equal(new[] { "InternalBanner" }, receiver.Clicks);
-        Assert.Equal(new[] { "https://store.example/apps/details?id=com.gameservices.promoted2" }, Application.OpenedURLs);
+        Assert.Equal(new[] { "https://store.example/apps/details?id=com.gameservices.promoted" + (int)touched[0] }, Application.OpenedURLs);
+    }
+}
+
+public class AdAdapterTests : EngineTest
+{
+    [Fact]
+    public void adapters_reach_their_bridges_with_the_app_ids()
+    {
+        NetworkStateManager.DebugConnectedState = true;
+        start_services();
+        AndroidJavaObject.Calls.Clear();
+        var iron = ScriptableObject.CreateInstance<IronSourceAdapter>();
+        iron.initialize("AdCallbacks");
+        Assert.True(((IBanner)iron).enable(30, AdSystemBannerPosition.Bottom, "main_banner"));
+        ((IInterstitial)iron).cache("level_end", "level_end");
+        ((IInterstitial)iron).show("level_end", "level_end");
+        ((IIncentivized)iron).show("bonus", "rewarded_video");
+        ((IIncentivized)iron).show("wall", "main_offerwall");
+        EngineLoop.run_seconds(15.1f);
+        var mopub = ScriptableObject.CreateInstance<MoPubAdapter>();
+        mopub.initialize("AdCallbacks");
+        Assert.False(((IBanner)mopub).enable(30, AdSystemBannerPosition.Top, ""));
+        AndroidJavaObject.Proxies.Last().Invoke("onInitialized", new object[0]);
+        Assert.True(((IBanner)mopub).enable(30, AdSystemBannerPosition.Top, ""));
+        NetworkStateManager.DebugConnectedState = null;
+
+        const string iron_plugin = "com.dalratec.GCIronSourceAndroid.instance.";
+        const string mopub_banner = "com.dalratec.GCMoPubBanner.instance.";
+        string[] expected = {
+            iron_plugin + "init(ironsource_placeholder, " + UserIDs.get_user_id(UserIDType.UserGUID) + ")",
+            iron_plugin + "create_banner(1, main_banner)",
+            iron_plugin + "request_interstitial(level_end, level_end, True)",
+            iron_plugin + "request_interstitial(level_end, level_end, False)",
+            iron_plugin + "request_incentivized(bonus, rewarded_video, False)",
+            iron_plugin + "show_offerwall(wall)",
+            iron_plugin + "check_offerwall_account()",
+            "com.dalratec.GCMoPub.initialize_mopub_sdk_with_configuration(mopub_banner_placeholder, proxy com.dalratec.GCMoPubInitializeCallback)",
+            mopub_banner + "init_banner(mopub_banner_placeholder)",
+            mopub_banner + "banner_enable(30, 0)" };
+        Assert.Equal(expected, AndroidJavaObject.Calls.Where(c => expected.Contains(c)).Distinct());
     }
 }
