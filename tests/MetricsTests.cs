@@ -14,6 +14,7 @@ public class MetricsTests : ServerTest
         lock (MetricsService.Packets) { MetricsService.Packets.Clear(); MetricsService.Refused.Clear(); }
         MetricsService.FailureCode = null;
         forget_metrics();
+        PredictionTests.new_process();
     }
 
     /// <summary> Quits and starts again: Metrics and its adapters come back fresh, as in a new process. </summary>

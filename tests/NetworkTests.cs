@@ -35,7 +35,7 @@ public class NetworkTests : EngineTest
         {
             start_services();
             NetworkStateManager.OnConnectedEvent += connected.Add;
-            Assert.True(EngineLoop.run_until(() => NetworkTime.IsLoginDateSet, 5f), "no date confirmed");
+            Assert.True(EngineLoop.run_until(() => NetworkTime.IsLoginDateSet, 15f), "no date confirmed");
         }
         Assert.True(NetworkStateManager.isConnected);
         DateTime confirmed = NetworkTime.LastConfirmedDate;
@@ -53,7 +53,7 @@ public class NetworkTests : EngineTest
         Action<bool> listener = seen.Add;
         NetworkStateManager.OnConnectedEvent += listener;
         // The first connection test (a UDP connect to a pool name) brings the connection up.
-        Assert.True(EngineLoop.run_until(() => seen.Count == 1, 3f), "never connected");
+        Assert.True(EngineLoop.run_until(() => seen.Count == 1, 10f), "never connected");
         NetworkStateManager.isConnected = false;
         EngineLoop.run_seconds(1.5f);
         Assert.Equal(new[] { true, false }, seen);

@@ -28,7 +28,7 @@ public class PredictionTests : ServerTest, IDisposable
     static RealTimePredictionManager Manager { get { return Singleton<RealTimePredictionManager>.Instance; } }
 
     /// <summary> The prediction classes as a new process has them: no manager, no handlers of earlier runs' managers, models or tests. </summary>
-    static void new_process()
+    internal static void new_process()
     {
         typeof(Singleton<RealTimePredictionManager>).GetField("s_instance", STATIC).SetValue(null, null);
         typeof(RealTimePredictionManager).GetField("s_save_directory", STATIC).SetValue(null, string.Empty);
