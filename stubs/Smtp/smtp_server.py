@@ -20,7 +20,7 @@ context.load_cert_chain(cert, cert + ".key")
 
 
 def authenticate(server, session, envelope, mechanism, auth_data):
-    return AuthResult(success=auth_data.login == user.encode() and auth_data.password == password.encode())
+    return AuthResult(success=auth_data.login == user.encode() and auth_data.password == password.encode(), handled=False)
 
 
 class Relay(Controller):
