@@ -41,6 +41,18 @@ public class GameServicesStartup : MonoBehaviour
         Singleton<AchievementsManager>.Instance.initialize(GooglePlayGamesAchievementsAdapter.ADAPTER_NAME);
         LeaderboardsManager.initialize();
 
+        // Cloud save: the header of the account's saves loads once the account is logged in.
+        GCCloudSaveManager.OnHeaderInfoLoadSuccessEvent += () => Debug.Log("GameServicesStartup: cloud save header loaded, save types: " + string.Join(", ", GCCloudSaveManager.get_header().Keys));
+        AccountsManager.on_account_login_event -= load_cloud_save_header;
+        AccountsManager.on_account_login_event += load_cloud_save_header;
+        AccountsManager.on_account_renew_token_finished_event -= load_cloud_save_header;
+        AccountsManager.on_account_renew_token_finished_event += load_cloud_save_header;
+
+        // Sweepstakes (the cached promotion, the stored personal info); the consent dialog shows until answered.
+        Singleton<SweepstakesManager>.Instance.initialize();
+        gameObject.AddComponent<NativeUtilitiesCallbackManager>();
+        TermsOfServiceManager.OnGDPRPermissionObtained += (granted) => Debug.Log("GameServicesStartup: terms of service consent: " + granted);
+
         // Real-time prediction: a model per definition of its asset; the A/B-chosen ones track metric events.
         RealTimePredictionManager.on_model_result_received_event += (model, result) => Debug.Log("GameServicesStartup: prediction " + model + ": " + result.to_json());
         Singleton<RealTimePredictionManager>.Instance.initialize();
@@ -50,11 +62,31 @@ public class GameServicesStartup : MonoBehaviour
         // The heartbeat, every 30 s and on resume.
         Singleton<MetricsHeartbeat>.Instance.initialize();
 
+        // In-app purchases: the prefab's offers on this platform's store, connected once the network is up.
+        IAPManager.on_initialized_event += () => Debug.Log("GameServicesStartup: IAP initialized with offers " + string.Join(", ", IAPManager.Instance.get_all_offer_ids()));
+        IAPManager.Instance.initialize();
+
         // Debug builds: the debug menu and the error console with its log file.
         if (Debug.isDebugBuild)
         {
             DebugMenuDisplay.Instance.enabled = true;
             ErrorDisplay.Instance.initialize();
+        }
+    }
+
+    private static void load_cloud_save_header(AccountResponseInfo login)
+    {
+        if (login.ErrorCode == AccountsApiRelay.ErrorCode.None)
+        {
+            GCCloudSaveManager.load_header();
+        }
+    }
+
+    private static void load_cloud_save_header(bool renewed)
+    {
+        if (renewed)
+        {
+            GCCloudSaveManager.load_header();
         }
     }
 }

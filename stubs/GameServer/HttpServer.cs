@@ -41,6 +41,7 @@ public static class HttpServer
         MetricsService.add_routes();
         CloudDataService.add_routes();
         AccountsService.add_routes();
+        SweepstakesService.add_routes();
         PredictionService.add_routes();
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
