@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the example host: the frame loop with the start component, for the seconds given (default 3).
+# Starts the example host: the frame loop with the start component, for the seconds given (default 15).
 # Its data (PlayerPrefs.json, logs) go to GAME_SERVICES_DATA, default ./.run/data.
 # The game server stand-in (stubs/GameServer: NTP and HTTP on 127.0.0.1, GAME_SERVICES_SERVER pointing at
 # its port, GAME_SERVICES_PORT or 8765) runs beside it and stops after it.

@@ -11,7 +11,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 3f;
+        float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 15f;
         Console.WriteLine("[host] data folder: " + Application.persistentDataPath);
         EngineLoop.on_frame_end += print_screen_if_changed;
 
