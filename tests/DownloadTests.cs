@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -67,14 +69,17 @@ public class DownloadTests : EngineTest
     public void a_download_from_a_closed_port_retries_then_fails()
     {
         var request = new DownloadRequest("http://127.0.0.1:" + free_port() + "/package.json", 1);
-        int attempts = 0, failures = 0;
-        request.on_progress_update_event += (progress) => attempts += progress == 1f ? 1 : 0;
+        // Progress 1 ends each attempt and may come twice (a request done mid-frame): count the attempts' web requests.
+        var attempts = new HashSet<object>();
+        var web_request = typeof(DownloadRequest).GetField("m_request", BindingFlags.Instance | BindingFlags.NonPublic);
+        int failures = 0;
+        request.on_progress_update_event += (progress) => { if (progress == 1f) { attempts.Add(web_request.GetValue(request)); } };
         request.on_failed_event += (r) => failures++;
         request.send();
         run_until(() => failures > 0);
 
         // num_retries 1 gives two retries (DownloadRequest.on_failure), 4 s and 8 s apart.
-        Assert.Equal(3, attempts);
+        Assert.Equal(3, attempts.Count);
         Assert.Equal(1, failures);
         Assert.True(Time.time >= 12f);
         Assert.Equal(DownloadRequest.RequestStatus.Failed, request.Status);
