@@ -10,15 +10,6 @@ using Xunit;
 
 public class DownloadTests : EngineTest
 {
-    private static int free_port()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     /// <summary> Frames until the condition holds, at about one frame per real millisecond. </summary>
     private static void run_until(Func<bool> condition)
     {

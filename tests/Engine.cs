@@ -33,6 +33,16 @@ public abstract class EngineTest : IDisposable
         return go;
     }
 
+    /// <summary> A TCP port on 127.0.0.1 that nothing listens on now. </summary>
+    internal static int free_port()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+
     public void Dispose()
     {
         EngineLoop.reset();

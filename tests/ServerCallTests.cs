@@ -24,15 +24,6 @@ public abstract class ServerTest : EngineTest
         Environment.SetEnvironmentVariable("GAME_SERVICES_SERVER", "http://127.0.0.1:" + s_port);
     }
 
-    protected static int free_port()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     /// <summary> Runs frames, a few ms of real time each, until the condition holds (at most 15 s). </summary>
     protected static bool wait_for(Func<bool> condition)
     {

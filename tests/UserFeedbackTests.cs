@@ -36,15 +36,6 @@ public class UserFeedbackTests : EngineTest
         return (port, maildir);
     });
 
-    private static int free_port()
-    {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        return port;
-    }
-
     /// <summary> The FEEDBACK_* A/B values as the override file of a QA build sets them. </summary>
     private static void point_feedback_at(int port)
     {
