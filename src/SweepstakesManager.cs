@@ -504,7 +504,7 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 		if (promotion_info != null && m_current_promotion != null) {
 			promotion_info.SweepstakesTypes.AddRange(m_current_promotion.SweepstakesTypes.Where(x => !promotion_info.SweepstakesTypes.Exists(y => y.Type == x.Type)));
 		}
-		m_current_promotion = promotion_info ?? m_current_promotion;
+		m_current_promotion = promotion_info;
 		update_sweepstakes_promotion_info();
 		save_promotion_info();
 

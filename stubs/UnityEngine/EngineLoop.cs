@@ -177,29 +177,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float m_until;
-        public WaitForSecondsRealtime(float seconds) { m_until = Time.realtimeSinceStartup + seconds; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
 
     public class AsyncOperation : YieldInstruction
     {
@@ -241,7 +219,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Time.time >= m_wait_until;
                 case Coroutine c: return c.IsDone;
                 case AsyncOperation op: return op.isDone;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
                 default: return true;
             }
         }
@@ -262,7 +239,7 @@ namespace UnityEngine
                 if (IsDone) { return; }
                 if (!moved) { m_stack.Pop(); continue; }
                 var current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     m_stack.Push(nested);
                     continue;
@@ -271,7 +248,7 @@ namespace UnityEngine
                 m_frame = EngineLoop.FrameCount;
                 if (current is WaitForSeconds w) { m_wait_until = Time.time + w.m_seconds; }
                 // A finished inner coroutine or operation does not hold the caller for a frame.
-                if ((current is Coroutine c && c.IsDone) || (current is CustomYieldInstruction cy && !cy.keepWaiting)) { continue; }
+                if (current is Coroutine c && c.IsDone) { continue; }
                 return;
             }
             IsDone = true;
