@@ -232,6 +232,7 @@ public class DebugMenuDisplay : MonoBehaviour
     public void close_menu()
     {
         m_menu_open = false;
+        m_display_changed = true;
     }
 
     private void go_back_a_menu()

@@ -67,7 +67,8 @@ public class InputManager : MonoBehaviour
 
     public void set_invalid_bounds(string id, Vector2 lower_corner, Vector2 higher_corner)
     {
-        set_invalid_bounds(id, new Rect(lower_corner, higher_corner - lower_corner));
+        set_invalid_bounds(id, new Rect(Mathf.Min(lower_corner.x, higher_corner.x), Mathf.Min(lower_corner.y, higher_corner.y),
+            Mathf.Abs(higher_corner.x - lower_corner.x), Mathf.Abs(higher_corner.y - lower_corner.y)));
     }
 
     public void remove_invalid_rect(string id)

@@ -121,22 +121,22 @@ public static class SaveStateExporter
             var debug_string = new StringBuilder("SaveStateExporter: save_game_state_to_file: saving current state to file.\n");
             debug_string.AppendLine("Save State Values:");
             debug_string.AppendLine("\tInt Values:");
-            foreach(KeyValuePair<string,int> entry in int_dictionary)
+            foreach(KeyValuePair<string,int> entry in int_dictionary ?? new Dictionary<string,int>())
             {
                 debug_string.AppendLine(string.Format("\t\tKey:{0} Value:{1}",entry.Key,entry.Value));
             }
             debug_string.AppendLine("\tFloat Values:");
-            foreach(KeyValuePair<string,float> entry in float_dictionary)
+            foreach(KeyValuePair<string,float> entry in float_dictionary ?? new Dictionary<string,float>())
             {
                 debug_string.AppendLine(string.Format("\t\tKey:{0} Value:{1}",entry.Key,entry.Value));
             }
             debug_string.AppendLine("\tDouble Values:");
-            foreach(KeyValuePair<string,double> entry in double_dictionary)
+            foreach(KeyValuePair<string,double> entry in double_dictionary ?? new Dictionary<string,double>())
             {
                 debug_string.AppendLine(string.Format("\t\tKey:{0} Value:{1}",entry.Key,entry.Value));
             }
             debug_string.AppendLine("\tString Values:");
-            foreach(KeyValuePair<string,string> entry in string_dictionary)
+            foreach(KeyValuePair<string,string> entry in string_dictionary ?? new Dictionary<string,string>())
             {
                 debug_string.AppendLine(string.Format("\t\tKey:{0} Value:{1}",entry.Key,entry.Value));
             }

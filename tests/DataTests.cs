@@ -60,6 +60,20 @@ public class StatsTests : EngineTest
         Assert.Equal(0.5f, Convert.ToSingle(Stats.get_value(2)));
         Assert.Equal("gold", Stats.get_value(3));
     }
+
+    [Fact]
+    public void a_float_stat_changed_by_an_int_stays_a_float_before_and_after_a_reload()
+    {
+        typeof(Stats).GetField("s_save_directory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+        Stats.set_value(4, 2.5f);
+        Stats.change_value(4, 1);
+        Assert.Equal(3.5f, Stats.get_value(4));
+        Stats.save_state();
+
+        reload();
+        Stats.change_value(4, 1);
+        Assert.Equal(4.5f, Stats.get_value(4));
+    }
 }
 
 public class SaveStateExporterTests : EngineTest
@@ -97,10 +111,12 @@ public class SaveStateExporterTests : EngineTest
     }
 
     [Fact]
-    public void a_null_string_dictionary_saves_an_empty_section()
+    public void a_null_string_dictionary_saves_an_empty_section_with_the_save_log_on()
     {
         m_strings = null;
+        SaveSystem.IsLoggingEnabled = true;
         save(false);
+        SaveSystem.IsLoggingEnabled = false;
         var ints = new Dictionary<string, int>(); var floats = new Dictionary<string, float>(); var doubles = new Dictionary<string, double>(); var strings = new Dictionary<string, string>();
         assert_loaded(SaveStateExporter.load_game_state_from_file("game", ref ints, ref floats, ref doubles, ref strings), ints, floats, doubles, strings);
     }

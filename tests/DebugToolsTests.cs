@@ -50,6 +50,28 @@ public class DebugToolsTests : EngineTest
         EngineLoop.run_frame();
         Assert.Equal(2, first.Seen.Count);
     }
+
+    [Fact]
+    public void the_open_debug_menu_keeps_touches_from_the_layers_until_it_closes()
+    {
+        var layer = new RecordingLayer();
+        InputManager.add_input_layer(layer);
+        start_services();
+        GUI.press("Debug");
+        EngineLoop.run_frames(2);
+        Vector2 on_line = GUI.find("[CyleBex]").Rect.center;
+        Vector2 touch = new Vector2(on_line.x, Screen.height - on_line.y);
+
+        Input.touch(touch, TouchPhase.Ended);
+        EngineLoop.run_frame();
+        Assert.Empty(layer.Seen);
+
+        DebugMenuDisplay.Instance.close_menu();
+        EngineLoop.run_frame();
+        Input.touch(touch, TouchPhase.Ended);
+        EngineLoop.run_frame();
+        Assert.Single(layer.Seen);
+    }
 }
 
 public class ScreenHelperTests : EngineTest

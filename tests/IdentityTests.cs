@@ -298,6 +298,20 @@ public class ABVariableTests : IdentityTest
         Assert.True(wait_for(() => heartbeats().Any((beat) => beat.Contains("hb_fail_first"))));
     }
 
+    [Fact]
+    public void a_pause_and_resume_right_after_a_beat_is_answered_sends_another_beat()
+    {
+        int sent = heartbeats().Count;
+        fresh<MetricsHeartbeat>();
+        start_services();
+        FieldInfo sending = typeof(MetricsHeartbeat).GetField("m_is_sending_heartbeat", BindingFlags.NonPublic | BindingFlags.Instance);
+        Assert.True(wait_for(() => heartbeats().Count > sent && !(bool)sending.GetValue(Singleton<MetricsHeartbeat>.Instance)));
+
+        EngineLoop.pause(true);
+        EngineLoop.pause(false);
+        Assert.True(wait_for(() => heartbeats().Count > sent + 1));
+    }
+
     private static List<string> heartbeats()
     {
         lock (AccountsService.Heartbeats) { return AccountsService.Heartbeats.ToList(); }

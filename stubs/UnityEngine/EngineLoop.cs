@@ -194,6 +194,7 @@ namespace UnityEngine
         private object m_wait;
         private float m_wait_until;
         private int m_frame;
+        private readonly List<Coroutine> m_waiters = new List<Coroutine>();
         public bool IsDone { get; private set; }
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_owner = owner; m_stack.Push(routine); }
@@ -248,11 +249,13 @@ namespace UnityEngine
                 m_frame = EngineLoop.FrameCount;
                 if (current is WaitForSeconds w) { m_wait_until = Time.time + w.m_seconds; }
                 // A finished inner coroutine or operation does not hold the caller for a frame.
-                if (current is Coroutine c && c.IsDone) { continue; }
+                if (current is Coroutine c) { if (c.IsDone) { continue; } c.m_waiters.Add(this); }
                 return;
             }
             IsDone = true;
             m_owner.m_coroutines.Remove(this);
+            // As Unity, a coroutine waiting on this one resumes in the frame this one ends.
+            foreach (var waiter in m_waiters) { if (waiter.m_wait == this && !waiter.IsDone && !waiter.m_owner.m_destroyed) { waiter.step(); } }
         }
     }
 }
