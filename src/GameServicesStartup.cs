@@ -66,9 +66,6 @@ public class GameServicesStartup : MonoBehaviour
         IAPManager.on_initialized_event += () => Debug.Log("GameServicesStartup: IAP initialized with offers " + string.Join(", ", IAPManager.Instance.get_all_offer_ids()));
         IAPManager.Instance.initialize();
 
-        // Player feedback mail (UserFeedback): the result of each send.
-        UserFeedback.on_send_complete_event += (error, text) => Debug.Log("GameServicesStartup: feedback mail sent: " + error);
-
         // Debug builds: the debug menu and the error console with its log file.
         if (Debug.isDebugBuild)
         {

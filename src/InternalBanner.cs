@@ -141,9 +141,6 @@ public sealed class InternalBanner : AdWrapperBase, IBanner, IInputLayer
         // A repeated enable must not start the coroutines a second time.
         if (m_ads_enabled)
             return true;
-        // With no banner enabled the search below would never end.
-        if (m_banner_list.Find(x => x.m_is_enabled) == null)
-            return false;
 
         m_ads_enabled = true;
 

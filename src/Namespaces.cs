@@ -1,4 +1,4 @@
-// Namespaces the files name in a `using` whose own types are not written yet.
+// The namespaces that files of src/ name in a `using` but take no type from: each is declared empty so that the using compiles.
 namespace CyleBex.Logging { }
 namespace CyleBex.Accounts { }
 namespace SimpleTraits { }

@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// The logistic curve y_min + y_range / (1 + e^(-slope * (x - x_offset))), set from A/B variables.
 /// </summary>
@@ -16,10 +14,5 @@ public class Sigmoid
 		m_y_range = y_range;
 		m_slope = slope;
 		m_x_offset = x_offset;
-	}
-
-	public float evaluate(float x)
-	{
-		return m_y_min + m_y_range / (1f + (float)Math.Exp(-m_slope * (x - m_x_offset)));
 	}
 }

@@ -26,14 +26,22 @@ public class UserFeedback_UnitTest : UnitTest.TestCase
 	public override void class_setup()
 	{
 		// The tests set the FEEDBACK_* values one by one; class_shutdown gives the game its own back.
-		string recipient = ABVariables.FEEDBACK_RECIPIENT_EMAIL.Value, sender = ABVariables.FEEDBACK_SENDER_EMAIL.Value, host = ABVariables.FEEDBACK_SENDER_HOST.Value;
-		string password = ABVariables.FEEDBACK_SENDER_PASSWORD.Value, user = ABVariables.FEEDBACK_SENDER_USER_NAME.Value;
-		int port = ABVariables.FEEDBACK_SENDER_PORT.Value, fail_limit = ABVariables.FEEDBACK_FAIL_LIMIT.Value;
+		string recipient = ABVariables.FEEDBACK_RECIPIENT_EMAIL.Value;
+		string sender = ABVariables.FEEDBACK_SENDER_EMAIL.Value;
+		string host = ABVariables.FEEDBACK_SENDER_HOST.Value;
+		string password = ABVariables.FEEDBACK_SENDER_PASSWORD.Value;
+		string user = ABVariables.FEEDBACK_SENDER_USER_NAME.Value;
+		int port = ABVariables.FEEDBACK_SENDER_PORT.Value;
+		int fail_limit = ABVariables.FEEDBACK_FAIL_LIMIT.Value;
 		m_restore_feedback_values = () =>
 		{
-			ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(recipient); ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value(sender); ABVariables.FEEDBACK_SENDER_HOST.debug_set_value(host);
-			ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value(password); ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value(user);
-			ABVariables.FEEDBACK_SENDER_PORT.debug_set_value(port); ABVariables.FEEDBACK_FAIL_LIMIT.debug_set_value(fail_limit);
+			ABVariables.FEEDBACK_RECIPIENT_EMAIL.debug_set_value(recipient);
+			ABVariables.FEEDBACK_SENDER_EMAIL.debug_set_value(sender);
+			ABVariables.FEEDBACK_SENDER_HOST.debug_set_value(host);
+			ABVariables.FEEDBACK_SENDER_PASSWORD.debug_set_value(password);
+			ABVariables.FEEDBACK_SENDER_USER_NAME.debug_set_value(user);
+			ABVariables.FEEDBACK_SENDER_PORT.debug_set_value(port);
+			ABVariables.FEEDBACK_FAIL_LIMIT.debug_set_value(fail_limit);
 		};
 
 		// The UserFeedback system grabs the error message that is being saved to disk. For unit-testing we need to manually create this file, since some tests

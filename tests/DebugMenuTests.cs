@@ -1,5 +1,3 @@
-using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +15,7 @@ public static class TestMenuFunctions
 
 public class DebugMenuTests : EngineTest
 {
-    private static void tap(string text)
+    internal static void tap(string text)
     {
         Assert.NotNull(GUI.find(text));
         GUI.press(text);
@@ -36,8 +34,7 @@ public class DebugMenuTests : EngineTest
 
         tap("[CyleBex]");
         Assert.Null(GUI.find("Add coins"));
-        tap("Run Unit Tests");
-        Assert.True(EngineLoop.run_until(() => GUI.Controls.Any(c => Regex.IsMatch(c.Text, "^[1-9][0-9]* passed, 0 failed$")), 1f));
+        Assert.NotNull(GUI.find("Run Unit Tests"));
         tap("[Go Back]");
         Assert.NotNull(GUI.find("Add coins"));
 

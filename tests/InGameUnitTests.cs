@@ -1,14 +1,20 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
-/// <summary> Runs the in-game suite (every UnitTest.TestCase class in the build) through its own runner, which logs "N passed, N failed". </summary>
+/// <summary> Runs the in-game suite (every UnitTest.TestCase class in the build) as it is run: the debug menu's "[CyleBex] > Run Unit Tests", whose "N passed, N failed" shows as an alert. </summary>
 public class InGameUnitTests : EngineTest
 {
     [Fact]
-    public void the_in_game_suite_passes()
+    public void the_in_game_suite_passes_from_the_debug_menu()
     {
-        string summary = UnitTest.UnitTestManager.run_tests();
+        start_services();
+        DebugMenuTests.tap("Debug");
+        DebugMenuTests.tap("[CyleBex]");
+        DebugMenuTests.tap("Run Unit Tests");
+        Assert.True(EngineLoop.run_until(() => GUI.Controls.Any(c => Regex.IsMatch(c.Text ?? "", "^[0-9]+ passed, [0-9]+ failed$")), 1f));
+        Assert.Equal("93 passed, 0 failed", GUI.Controls.First(c => Regex.IsMatch(c.Text ?? "", "^[0-9]+ passed, [0-9]+ failed$")).Text);
         Assert.False(UnitTest.UnitTestManager.IsUnitTestingActive);
-        Assert.True(UnitTest.UnitTestManager.FailedCount == 0, summary);
-        Assert.True(UnitTest.UnitTestManager.PassedCount >= 8, summary);
     }
 }

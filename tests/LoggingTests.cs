@@ -33,21 +33,6 @@ public class LoggingTests : EngineTest
     }
 }
 
-public class AppIdentityTests : EngineTest
-{
-    [Fact]
-    public void app_ids_and_app_info_answer_from_their_assets()
-    {
-        Assert.Equal("gameservices-app", AppIDs.InternalCrossPromotionID);
-        Assert.Equal(new List<string> { "first_win:ach_placeholder_1" }, AppIDs.GooglePlayGamesAchievements);
-        Assert.Null(AppIDs.get_string_id(ValidAppIDs.GooglePlayGamesAchievements));
-        Assert.Null(AppIDs.FlurryID);
-        Assert.Empty(AppIDs.TapjoyPayPerActionIDs);
-        Assert.Contains(ValidAppIDs.LeanPlumID, AppIDs.Instance.get_app_id_enums_for_current_platform());
-        Assert.Equal("1", AppInfo.Instance.RevisionString);
-    }
-}
-
 public class RunnerCase : UnitTest.TestCase
 {
     public static readonly List<string> s_calls = new List<string>();

@@ -58,13 +58,6 @@ public class SweepstakesTests : IdentityTest
     }
 
     [Fact]
-    public void the_in_game_sweepstakes_suite_passes()
-    {
-        string summary = UnitTest.UnitTestManager.run_tests(typeof(UnitTest.SweepstakesUnitTestMethod));
-        Assert.True(UnitTest.UnitTestManager.PassedCount == 62 && UnitTest.UnitTestManager.FailedCount == 0, summary);
-    }
-
-    [Fact]
     public void a_created_draw_is_listed_with_its_promotion_and_claims_raise_its_count_until_it_expires()
     {
         start();
