@@ -7,3 +7,4 @@ namespace DeviceInfo { }
 namespace P31 { }
 namespace P31.Extensions.Collections { }
 namespace Zenmetor.Plugins.AUnityGameServices { }
+namespace GooglePlayGames.BasicApi.SavedGame { }

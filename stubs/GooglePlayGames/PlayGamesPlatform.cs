@@ -12,32 +12,20 @@ namespace GooglePlayGames.BasicApi
 {
     public struct PlayGamesClientConfiguration
     {
-        public bool EnableSavedGames { get; private set; }
-        public bool IsRequestingAuthCode { get; private set; }
-
         public class Builder
         {
-            private bool m_saved_games;
-            private bool m_auth_code;
-            public Builder EnableSavedGames() { m_saved_games = true; return this; }
-            public Builder RequestServerAuthCode(bool force_refresh) { m_auth_code = true; return this; }
-            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { EnableSavedGames = m_saved_games, IsRequestingAuthCode = m_auth_code }; }
+            public Builder EnableSavedGames() { return this; }
+            public Builder RequestServerAuthCode(bool force_refresh) { return this; }
+            public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
         }
     }
 
     /// <summary>An achievement as the service keeps it for the signed-in player.</summary>
     public class Achievement
     {
-        public string Id { get; set; }
         public int CurrentSteps { get; set; }
-        public bool IsRevealed { get; set; }
         public bool IsUnlocked { get; set; }
     }
-}
-
-namespace GooglePlayGames.BasicApi.SavedGame
-{
-    public interface ISavedGameClient { }
 }
 
 namespace GooglePlayGames
@@ -71,21 +59,20 @@ namespace GooglePlayGames
         /// <summary>Stand-in only: every score reported, in order (leaderboard id, score).</summary>
         public readonly List<KeyValuePair<string, long>> ReportedScores = new List<KeyValuePair<string, long>>();
 
-        private PlayGamesPlatform(PlayGamesClientConfiguration configuration) { Configuration = configuration; localUser = new PlayGamesLocalUser(this); }
+        private PlayGamesPlatform() { localUser = new PlayGamesLocalUser(this); }
 
         public static bool DebugLogEnabled { get; set; }
-        public PlayGamesClientConfiguration Configuration { get; private set; }
         public ILocalUser localUser { get; private set; }
 
         public static PlayGamesPlatform Instance
         {
-            get { return s_instance ?? (s_instance = new PlayGamesPlatform(new PlayGamesClientConfiguration())); }
+            get { return s_instance ?? (s_instance = new PlayGamesPlatform()); }
         }
 
         /// <summary>As the plugin: a second call is ignored.</summary>
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (s_instance == null) { s_instance = new PlayGamesPlatform(configuration); }
+            if (s_instance == null) { s_instance = new PlayGamesPlatform(); }
         }
 
         public static PlayGamesPlatform Activate() { return Instance; }
@@ -118,23 +105,23 @@ namespace GooglePlayGames
             if (m_authenticated)
             {
                 Achievement a;
-                if (!m_achievements.TryGetValue(achievement_id, out a)) { m_achievements[achievement_id] = a = new Achievement { Id = achievement_id }; }
+                if (!m_achievements.TryGetValue(achievement_id, out a)) { m_achievements[achievement_id] = a = new Achievement(); }
                 change(a);
             }
             callback?.Invoke(m_authenticated);
         }
 
-        public void RevealAchievement(string achievement_id, Action<bool> callback = null) { update(achievement_id, a => a.IsRevealed = true, callback); }
+        public void RevealAchievement(string achievement_id, Action<bool> callback = null) { update(achievement_id, a => { }, callback); }
 
         public void IncrementAchievement(string achievement_id, int steps, Action<bool> callback)
         {
-            update(achievement_id, a => { a.IsRevealed = true; a.CurrentSteps += steps; }, callback);
+            update(achievement_id, a => a.CurrentSteps += steps, callback);
         }
 
         /// <summary>100 (percent) unlocks the achievement; 0 reveals it.</summary>
         public void ReportProgress(string achievement_id, double progress, Action<bool> callback)
         {
-            update(achievement_id, a => { a.IsRevealed = true; a.IsUnlocked |= progress >= 100.0; }, callback);
+            update(achievement_id, a => a.IsUnlocked |= progress >= 100.0, callback);
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)

@@ -44,7 +44,6 @@ namespace LeanplumSDK
     public abstract class Var
     {
         private static readonly Dictionary<string, Var> s_variables = new Dictionary<string, Var>();
-        public string Name { get; protected set; }
 
         /// <summary>A name defined again gives the variable defined first.</summary>
         public static Var<U> Define<U>(string name, U default_value)
@@ -57,7 +56,7 @@ namespace LeanplumSDK
 
     public class Var<T> : Var
     {
-        internal Var(string name, T default_value) { Name = name; Value = default_value; }
+        internal Var(string name, T default_value) { Value = default_value; }
         public T Value { get; private set; }
         public event Action ValueChanged;
     }
@@ -66,18 +65,14 @@ namespace LeanplumSDK
     {
         /// <summary>Stand-in only: each tracked event (name, value, parameters).</summary>
         public static readonly List<Tuple<string, double, Dictionary<string, object>>> TrackedEvents = new List<Tuple<string, double, Dictionary<string, object>>>();
-        public static string AppVersion { get; private set; }
-        public static string DeviceId { get; private set; }
-        public static string UserId { get; private set; }
-        public static string State { get; private set; }
         public static Dictionary<string, object> UserAttributes { get; private set; } = new Dictionary<string, object>();
 
         public static event Action<bool> Started;
         public static event Action VariablesChanged;
         public static event Action VariablesChangedAndNoDownloadsPending;
 
-        public static void SetAppVersion(string version) { AppVersion = version; }
-        public static void SetDeviceId(string device_id) { DeviceId = device_id; }
+        public static void SetAppVersion(string version) { }
+        public static void SetDeviceId(string device_id) { }
         public static void SetGcmSenderId(string sender_id) { }
         public static void SetAppIdForDevelopmentMode(string app_id, string key) { }
         public static void SetAppIdForProductionMode(string app_id, string key) { }
@@ -86,24 +81,23 @@ namespace LeanplumSDK
         public static void Start(IDictionary<string, object> attributes) { Start(null, attributes); }
         public static void Start(string user_id, IDictionary<string, object> attributes)
         {
-            UserId = user_id ?? DeviceId;
             SetUserAttributes(attributes);
             Started?.Invoke(true);
             VariablesChanged?.Invoke();
             VariablesChangedAndNoDownloadsPending?.Invoke();
         }
 
-        public static void SetUserId(string user_id) { UserId = user_id; }
+        public static void SetUserId(string user_id) { }
         public static void SetUserAttributes(IDictionary<string, object> attributes)
         {
             foreach (var pair in attributes ?? new Dictionary<string, object>()) { UserAttributes[pair.Key] = pair.Value; }
         }
         public static void ForceContentUpdate() { VariablesChanged?.Invoke(); }
 
-        public static void AdvanceTo(string state) { State = state; }
-        public static void AdvanceTo(string state, IDictionary<string, object> parameters) { State = state; }
-        public static void AdvanceTo(string state, string info) { State = state; }
-        public static void AdvanceTo(string state, string info, IDictionary<string, object> parameters) { State = state; }
+        public static void AdvanceTo(string state) { }
+        public static void AdvanceTo(string state, IDictionary<string, object> parameters) { }
+        public static void AdvanceTo(string state, string info) { }
+        public static void AdvanceTo(string state, string info, IDictionary<string, object> parameters) { }
         public static void PauseState() { }
         public static void ResumeState() { }
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         /// <summary>When true, run_seconds sleeps so the frames keep pace with the wall clock.</summary>
         public static bool RealTime = true;
         public static int FrameCount { get; private set; }
-        public static bool IsInFrame { get; private set; }
         /// <summary>Raised after each frame's OnGUI pass (the host prints the screen from it).</summary>
         public static event Action on_frame_end;
 
@@ -23,7 +22,6 @@ namespace UnityEngine
 
         public static void run_frame()
         {
-            IsInFrame = true;
             Time.advance(FrameSeconds);
             FrameCount++;
             var behaviours = live_behaviours();
@@ -43,7 +41,6 @@ namespace UnityEngine
             foreach (var mb in live_behaviours()) { if (is_live(mb)) { send(mb, "OnGUI"); } }
             GUI.end_frame();
             resume(live_behaviours(), Coroutine.Phase.EndOfFrame);
-            IsInFrame = false;
             on_frame_end?.Invoke();
         }
 
@@ -198,8 +195,6 @@ namespace UnityEngine
         public bool IsDone { get; private set; }
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_owner = owner; m_stack.Push(routine); }
-
-        internal bool is_running(IEnumerator routine) { return m_stack.Contains(routine); }
 
         internal void stop()
         {

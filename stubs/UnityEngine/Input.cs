@@ -4,11 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began = 0, Ended = 3 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         /// <summary>Screen pixels from the bottom left corner.</summary>
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
@@ -20,13 +19,12 @@ namespace UnityEngine
 
         /// <summary>Axes of a device that is not there: always at rest.</summary>
         public static float GetAxis(string axisName) { return 0f; }
-        public static int touchCount { get { return s_touches.Count; } }
         public static Touch[] touches { get { return s_touches.ToArray(); } }
 
         /// <summary>Adds a touch at a screen position (from the bottom left) to the next frame (stand-in only).</summary>
         public static void touch(Vector2 position, TouchPhase phase)
         {
-            s_touches.Add(new Touch { fingerId = s_touches.Count, position = position, phase = phase });
+            s_touches.Add(new Touch { position = position, phase = phase });
         }
 
         internal static void end_frame() { s_touches.Clear(); }

@@ -126,7 +126,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] m_data;
         public byte[] data { get { return m_data; } }
-        public string text { get { return m_data == null ? null : System.Text.Encoding.UTF8.GetString(m_data); } }
         public void Dispose() { }
     }
 

@@ -7,14 +7,12 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61, DontSave = 52 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
     public class Object
     {
         internal bool m_destroyed;
         public string name { get; set; }
-        public HideFlags hideFlags { get; set; }
 
         public Object() { name = GetType().Name; }
 
@@ -29,7 +27,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object other) { return other is Object o ? this == o : (other == null && this == null); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public int GetInstanceID() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -40,25 +37,13 @@ namespace UnityEngine
             else if (obj is Component c) { c.gameObject?.remove_component(c); c.destroy_component(); }
             else { obj.m_destroyed = true; }
         }
-        public static void DestroyImmediate(Object obj) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static Object Instantiate(Object original)
         {
             if (original is GameObject go) { return go.clone(); }
             if (original is ScriptableObject so) { return ScriptableObject.clone(so); }
             throw new NotSupportedException("Instantiate of " + original.GetType());
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in GameObject.s_all.ToArray())
-            {
-                var c = go.GetComponent(typeof(T));
-                if (c != null) { return c as T; }
-            }
-            return null;
         }
 
         internal static object copy_fields(object from, object to)
@@ -84,22 +69,12 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get; set; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponent<T>(); }
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(method, value, options); }
         internal virtual void destroy_component() { m_destroyed = true; }
     }
 
-    public class Transform : Component
-    {
-        public Transform parent { get; set; }
-        public Vector3 position { get; set; }
-        public Vector3 localScale { get; set; } = Vector3.one;
-        public void SetParent(Transform p) { parent = p; }
-    }
+    public class Transform : Component { }
 
     public class Behaviour : Component
     {
@@ -117,16 +92,12 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool m_started;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -136,26 +107,8 @@ namespace UnityEngine
             c.step();
             return c;
         }
-        public Coroutine StartCoroutine(string method_name)
-        {
-            var m = GetType().GetMethod(method_name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.stop(); } }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in m_coroutines.ToArray()) { if (c.is_running(routine)) { c.stop(); } }
-        }
         public void StopAllCoroutines() { foreach (var c in m_coroutines.ToArray()) { c.stop(); } }
-        public void Invoke(string method_name, float time)
-        {
-            StartCoroutine(invoke_later(method_name, time));
-        }
-        private IEnumerator invoke_later(string method_name, float time)
-        {
-            yield return new WaitForSeconds(time);
-            EngineLoop.send(this, method_name);
-        }
         internal override void destroy_component()
         {
             if (gameObject != null && gameObject.activeInHierarchy && enabled) { EngineLoop.send(this, "OnDisable"); }
@@ -191,7 +144,6 @@ namespace UnityEngine
         private bool m_active = true;
         internal bool m_is_prefab;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
@@ -207,25 +159,9 @@ namespace UnityEngine
             if (!is_prefab) { s_all.Add(this); }
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)m_components[0]; } }
-        public bool activeSelf { get { return m_active; } }
         public bool activeInHierarchy { get { return m_active && !m_is_prefab; } }
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public void SetActive(bool value)
-        {
-            if (m_active == value) { return; }
-            m_active = value;
-            foreach (var c in m_components.ToArray())
-            {
-                if (c is MonoBehaviour mb && mb.enabled)
-                {
-                    if (!value) { mb.StopAllCoroutines(); }
-                    EngineLoop.send(mb, value ? "OnEnable" : "OnDisable");
-                }
-            }
-        }
 
         public static GameObject Find(string name)
         {
@@ -254,18 +190,12 @@ namespace UnityEngine
             foreach (var c in m_components) { if (c is T t && !c.m_destroyed) { return t; } }
             return default(T);
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in m_components) { if (type.IsInstanceOfType(c) && !c.m_destroyed) { return c; } }
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
             foreach (var c in m_components) { if (c is T t && !c.m_destroyed) { list.Add(t); } }
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>() { return GetComponent<T>(); }
         internal Component[] components { get { return m_components.ToArray(); } }
         internal void remove_component(Component c) { m_components.Remove(c); }
 
