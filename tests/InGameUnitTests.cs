@@ -13,8 +13,9 @@ public class InGameUnitTests : EngineTest
         DebugMenuTests.tap("Debug");
         DebugMenuTests.tap("[CyleBex]");
         DebugMenuTests.tap("Run Unit Tests");
-        Assert.True(EngineLoop.run_until(() => GUI.Controls.Any(c => Regex.IsMatch(c.Text ?? "", "^[0-9]+ passed, [0-9]+ failed$")), 1f));
-        Assert.Equal("93 passed, 0 failed", GUI.Controls.First(c => Regex.IsMatch(c.Text ?? "", "^[0-9]+ passed, [0-9]+ failed$")).Text);
+        GUIControl summary = null;
+        Assert.True(EngineLoop.run_until(() => (summary = GUI.Controls.FirstOrDefault(c => Regex.IsMatch(c.Text ?? "", "^[0-9]+ passed, [0-9]+ failed$"))) != null, 1f));
+        Assert.Equal("93 passed, 0 failed", summary.Text);
         Assert.False(UnitTest.UnitTestManager.IsUnitTestingActive);
     }
 }

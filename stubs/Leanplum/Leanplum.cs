@@ -49,14 +49,14 @@ namespace LeanplumSDK
         public static Var<U> Define<U>(string name, U default_value)
         {
             Var variable;
-            if (!s_variables.TryGetValue(name, out variable)) { s_variables[name] = variable = new Var<U>(name, default_value); }
+            if (!s_variables.TryGetValue(name, out variable)) { s_variables[name] = variable = new Var<U>(default_value); }
             return (Var<U>)variable;
         }
     }
 
     public class Var<T> : Var
     {
-        internal Var(string name, T default_value) { Value = default_value; }
+        internal Var(T default_value) { Value = default_value; }
         public T Value { get; private set; }
         public event Action ValueChanged;
     }

@@ -96,7 +96,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
     }
 
-    /// <summary>Blank textures: sizes and pixels are kept, nothing is drawn.</summary>
+    /// <summary>Blank textures: sizes are kept, nothing is drawn.</summary>
     public class Texture : Object
     {
         public virtual int width { get; set; }
@@ -105,9 +105,8 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private Color[] m_pixels;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color[Math.Max(1, width * height)]; }
-        public void SetPixels(Color[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public void SetPixels(Color[] colors) { }
         public void Apply() { }
     }
 }

@@ -141,7 +141,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> s_all = new List<GameObject>();
         private readonly List<Component> m_components = new List<Component>();
-        private bool m_active = true;
         internal bool m_is_prefab;
 
         public GameObject(string name) : this(name, false) { }
@@ -160,12 +159,12 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)m_components[0]; } }
-        public bool activeInHierarchy { get { return m_active && !m_is_prefab; } }
+        public bool activeInHierarchy { get { return !m_is_prefab; } }
         public string tag { get; set; } = "Untagged";
 
         public static GameObject Find(string name)
         {
-            foreach (var go in s_all) { if (go.name == name && go.m_active && !go.m_destroyed) { return go; } }
+            foreach (var go in s_all) { if (go.name == name && !go.m_destroyed) { return go; } }
             return null;
         }
 
