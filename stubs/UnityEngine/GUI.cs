@@ -69,9 +69,9 @@ namespace UnityEngine
 
     public class GUISkin : ScriptableObject
     {
-        public GUIStyle button { get; set; } = new GUIStyle();
-        public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
-        public GUIStyle horizontalScrollbar { get; set; } = new GUIStyle();
+        public GUIStyle button { get; } = new GUIStyle();
+        public GUIStyle verticalScrollbar { get; } = new GUIStyle();
+        public GUIStyle horizontalScrollbar { get; } = new GUIStyle();
         public GUIStyle verticalScrollbarThumb { get; set; } = new GUIStyle();
         public GUIStyle horizontalScrollbarThumb { get; set; } = new GUIStyle();
     }
