@@ -669,7 +669,8 @@ public class ABTestManager : Singleton<ABTestManager>
 
         for (; type != null; type = type.BaseType)
         {
-            field_info = type.GetField(field_name, flags | BindingFlags.NonPublic);
+            field_info = type.GetField(field_name, flags | BindingFlags.NonPublic |
+                ((flags & (BindingFlags.Instance | BindingFlags.Static)) == 0 ? BindingFlags.Instance | BindingFlags.Static : BindingFlags.Default));
             if (field_info != null)
                 break;
         }
