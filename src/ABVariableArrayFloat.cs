@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class ABVariableArrayFloat : ABVariableArray<float>
@@ -7,7 +8,7 @@ public class ABVariableArrayFloat : ABVariableArray<float>
 
     /// <summary>
     /// An empty or null string gives DefaultValue itself. Entries that fail to parse become 0;
-    /// parsing follows the current culture.
+    /// parsing uses the invariant culture.
     /// </summary>
     protected override float[] parse_values()
     {
@@ -19,7 +20,7 @@ public class ABVariableArrayFloat : ABVariableArray<float>
             parsed_value = new float[val_substrings.Length];
             for (var i = 0; i < val_substrings.Length; ++i)
             {
-                float.TryParse(val_substrings[i], out parsed_value[i]);
+                float.TryParse(val_substrings[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsed_value[i]);
             }
         }
         return parsed_value;
