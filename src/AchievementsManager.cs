@@ -162,6 +162,7 @@ public class AchievementsManager : Singleton<AchievementsManager>
         if(achievement == null)
             return;
 
+        bool was_completed = achievement.HasCompleted;
         achievement.update_current_amount(new_amount);
 
         if(!achievement.IsHidden)
@@ -175,7 +176,11 @@ public class AchievementsManager : Singleton<AchievementsManager>
 
         // With send_immediate false, nothing is written to PlayerPrefs until post_data saves
         // everything.
-        if(send_immediate)
+        if(!was_completed && achievement.HasCompleted)
+        {
+            complete_achievement(achievement, send_immediate);
+        }
+        else if(send_immediate)
         {
             save_achievement(achievement);
         }

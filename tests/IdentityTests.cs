@@ -206,6 +206,14 @@ public class AchievementsAndLeaderboardsTests : IdentityTest
         Assert.True(achievements.is_achievement_completed("first_win"));
         Assert.True(PlayGamesPlatform.Instance.GetAchievement(GOOGLE_ID).IsUnlocked);
         Assert.Contains("first_win", PlayerPrefs.GetString("AchievementsManager::AchievementIDs"));
+
+        // Progress that reaches the target completes the achievement as complete_achievement does.
+        var completed = new List<string>();
+        AchievementsManager.on_achievement_completed_event += (a) => completed.Add(a.Identifier);
+        achievements.clear_achievements();
+        achievements.add_achievement("first_win", 2);
+        achievements.update_progress("first_win", 2f);
+        Assert.Equal(new[] { "first_win" }, completed);
     }
 
     [Fact]
