@@ -49,7 +49,12 @@ public class AdLimiterSkip : AdLimiter
 
     public override bool should_show()
     {
-        return m_curr_time >= m_interval;
+        if(m_curr_time < m_interval)
+        {
+            m_curr_time++;
+            return false;
+        }
+        return true;
     }
 
     public override bool should_ignore_global()
@@ -59,7 +64,7 @@ public class AdLimiterSkip : AdLimiter
 
     public override void shown()
     {
-        // The counter only advances on a show, and never exceeds the interval.
+        // The counter wraps back after a show, and never exceeds the interval.
         m_curr_time++;
         if(m_curr_time > m_interval)
         {

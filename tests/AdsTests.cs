@@ -60,6 +60,11 @@ public class AdLimiterTests : EngineTest
         }
         // Refused inside the 3 s timeout; at 12.5 the timeout passes but two shows are in the last 9 s.
         Assert.Equal(new[] { 4.5f, 8.5f, 14.5f, 18.5f }, shown_at);
+
+        // Interval 2 skips every other attempt.
+        var skip_set = new AdLimiterSet();
+        skip_set.add_limiter(limiter<AdLimiterSkip>("Interval", "2"));
+        Assert.Equal(new[] { false, true, false, true }, Enumerable.Range(0, 4).Select(i => attempt(skip_set, null)));
     }
 
     [Fact]
