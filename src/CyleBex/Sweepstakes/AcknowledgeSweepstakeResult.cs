@@ -30,13 +30,13 @@ namespace CyleBex.Sweepstakes
 		/// </summary>
 		public static void acknowledge_results(List<string> sweepstakes)
 		{
-			if(!NetworkStateManager.isConnected)
+			if(!NetworkStateManager.isConnected && s_pending_sweepstakes_guids == null)
 			{
 				on_acknowledge_results_result(SweepstakesApiRelay.ErrorCode.ServerError);
 				return;
 			}
 			
-			if(!AccountsManager.Instance.IsLoggedIn)
+			if(!AccountsManager.Instance.IsLoggedIn && s_pending_sweepstakes_guids == null)
 			{
 				on_acknowledge_results_result(SweepstakesApiRelay.ErrorCode.InvalidUser);
 				return;
