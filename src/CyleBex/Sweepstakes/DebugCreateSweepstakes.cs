@@ -72,8 +72,9 @@ namespace CyleBex.Sweepstakes
             dict[KEY_START_DATE] = start_date.ToString("yyyy-MM-dd HH:mm:ss");
             dict[KEY_END_DATE] = end_date.ToString("yyyy-MM-dd HH:mm:ss");
 
-            // Zero or negative values are sent as 1, so both 0 and -3 become 1.
-            dict[KEY_RESULT_EXPIRE_TIME] = result_expiration_days <= 0 ? 1 : result_expiration_days;
+            // Zero or negative values are treated as 1 day, so both 0 and -3 become 1 day.
+            // The day count is sent in seconds.
+            dict[KEY_RESULT_EXPIRE_TIME] = (int)TimeSpan.FromDays(result_expiration_days <= 0 ? 1 : result_expiration_days).TotalSeconds;
             // These three values are sent without any range checks.
             dict[KEY_REQUIRED_ENTRIES] = required_entries_for_auto_claim;
             dict[KEY_ENTRY_REWARD] = num_entries_awarded_per_claim;
