@@ -199,9 +199,9 @@ namespace CyleBex.Sweepstakes
 
                 try
                 {
-                    // Convert.ToSingle uses the current culture for strings, so "1.5" may not
-                    // parse under a comma-decimal locale.
-                    video_multiply = Convert.ToSingle(to);
+                    // Strings are parsed with the invariant culture, so "1.5" reads the same
+                    // under any locale.
+                    video_multiply = Convert.ToSingle(to, CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {
