@@ -140,9 +140,9 @@ namespace CyleBex.Sweepstakes
                 {
                     for (int j = 0; j < auto_entry_list.Count; ++j)
                     {
-                        // A null element from the cast above is not skipped here, so TryGetValue
-                        // would be called on null.
+                        // A null element from the cast above is skipped here.
                         Dictionary<string, object> curr_auto_entry = auto_entry_list[j];
+                        if (curr_auto_entry == null) { continue; }
 
                         string auto_sweepstake_guid = null;
                         int quota_needed = 0;
