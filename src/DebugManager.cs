@@ -187,7 +187,7 @@ public class DebugManager
             if (!s_automation_log_method_load_attempted)
             {
                 s_automation_log_method_load_attempted = true;
-                Type automationType = Type.GetType("Automation");
+                Type automationType = AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType("Automation")).FirstOrDefault(type => type != null);
                 if (automationType == null) return;
 
                 s_automation_log_method = automationType.GetMethod("log", BindingFlags.Public | BindingFlags.Static);
