@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Newtonsoft.Json;
 
 /// <summary>
@@ -313,10 +314,9 @@ public class DownloadManifest
 				// orders correctly while minor numbers have the same digit count.
 				ibi.VersionString = ibi.major_bundle_version + "." + ibi.minor_bundle_version;
 				float version_float = 0.0f;
-				// float.TryParse uses the current culture, so on a device whose decimal separator
-				// is a comma, "3.12" may not parse as expected; entries that fail to parse are
-				// dropped.
-				if (!float.TryParse(ibi.VersionString, out version_float))
+				// float.TryParse uses the invariant culture, so "3.12" parses the same on every
+				// device; entries that fail to parse are dropped.
+				if (!float.TryParse(ibi.VersionString, NumberStyles.Float, CultureInfo.InvariantCulture, out version_float))
 				{
 					continue;
 				}
