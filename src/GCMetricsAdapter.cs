@@ -745,12 +745,12 @@ public class GCMetricsAdapter : MetricsAdapterBase
 
 			relay.on_call_finished_event += on_response_from_send_packet_to_server;
 
-			relay.send();
-
-			// Both flags are set after send(). A reply from that call that arrived synchronously
-			// would have its flag reset overwritten here.
+			// Both flags are set before send(), so a reply that arrives synchronously can still
+			// reset them.
 			m_is_sending_to_server = true;
 			m_is_last_slot_active = true;
+
+			relay.send();
 		}
 	}
 
@@ -987,6 +987,8 @@ public class GCMetricsRelay : GCServerRelay
 		
 		if (dispatch == null)
 		{
+			Status = StatusCode.FailRetry;
+			invoke_on_call_finished_event();
 			return;
 		}
 
