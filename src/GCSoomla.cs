@@ -3,7 +3,7 @@ using P31;
 using Soomla.Traceback;
 
 /// <summary> 
-/// Initializes the Soomla Traceback service once, using the advertiser id when ad tracking is enabled and the device identifier otherwise.
+/// Initializes the Soomla Traceback service once, using the advertiser id when ad tracking is enabled and no identifier otherwise.
 /// </summary>
 public class GCSoomla : Singleton<GCSoomla> 
 {
@@ -19,8 +19,8 @@ public class GCSoomla : Singleton<GCSoomla>
 				return;
 			}
 
-            // With ad tracking off, the device identifier is sent in place of the advertiser id.
-            string track_id = DeviceUtilities.IsAdTrackingEnabled ? advertiser_id : DeviceUtilities.get_system_info_device_unique_identifier();
+            // With ad tracking off, no identifier is sent in place of the advertiser id.
+            string track_id = DeviceUtilities.IsAdTrackingEnabled ? advertiser_id : string.Empty;
 
             SoomlaTraceback.Initialize(app_key, track_id, test_mode);
 			m_initialized = true;
