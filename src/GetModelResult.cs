@@ -65,7 +65,11 @@ public class GetModelResult
         data[KEY_EVENT_DATA] = model_data;
         
         RealTimePredictionApiRelay get_model_result_relay = new RealTimePredictionApiRelay(data, false);
-        get_model_result_relay.on_call_finished_event += on_call_finished;
+        get_model_result_relay.on_call_finished_event += (obj) =>
+        {
+            m_identifier = model_identifier;
+            on_call_finished(obj);
+        };
         get_model_result_relay.send();                                                                                 
     }
     
