@@ -46,6 +46,8 @@ public class GetSaveData : CloudSaveApiRelay
 		Dispatch dispatch = get_dispatch();
 		if (dispatch == null)
 		{
+			ServerCode = VerificationCodes.ServerUnreachable;
+			invoke_on_call_finished_event();
 			return;
 		}
 
