@@ -228,7 +228,9 @@ public class HttpCallRequest {
 
 		var request_response = new HttpCallResponse(this, native_call);
 
-		ConnectTimeout = native_call.default_timeout();
+		if (ConnectTimeout == 0) {
+			ConnectTimeout = native_call.default_timeout();
+		}
 
 		native_call.connect(this, request_response);
 		return true;
