@@ -142,6 +142,9 @@ public sealed class InternalBanner : AdWrapperBase, IBanner, IInputLayer
         if (m_ads_enabled)
             return true;
 
+        if (m_banner_list.Find(x => x.m_is_enabled) == null)
+            return false;
+
         m_ads_enabled = true;
 
         System.Random rng = new System.Random();
