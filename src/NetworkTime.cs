@@ -201,7 +201,6 @@ public class NetworkTime : MonoBehaviour
 		if ( LastConfirmedDate >= date )
 		{
 			IsLoginDateSet = false;
-			LastConfirmedDate = date;
 			if ( on_date_query_fail_event != null )
 			{
 				on_date_query_fail_event();
