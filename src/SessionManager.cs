@@ -216,7 +216,15 @@ public class SessionManager : MonoBehaviour
 			s_start_new_session_on_next_resume = true;
 			if(is_new_session)
 			{
-				increment_session_played();
+				if(s_instance == null)
+				{
+					// Creating the instance already counts this session.
+					SessionManager created_instance = Instance;
+				}
+				else
+				{
+					increment_session_played();
+				}
 			}
 
 			if(on_application_resume_event != null)
