@@ -63,8 +63,8 @@ public class Stats
         }
         try
         {
-            // Convert.ToInt32 would round a float or double, so those take the float branch below.
-            if (current_value is float || current_value is double) { throw new InvalidCastException(); }
+            // Convert.ToInt32 would round a float, double or decimal, so those take the float branch below.
+            if (current_value is float || current_value is double || current_value is decimal) { throw new InvalidCastException(); }
             int int_value = Convert.ToInt32(current_value);
             s_statistics[identifier] = int_value + delta;
         }
