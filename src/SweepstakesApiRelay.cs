@@ -178,10 +178,12 @@ public class SweepstakesApiRelay : GCServerRelay
     private static string s_secure_url = string.Empty;
 
     /// <summary>
-    /// One dispatch serves both the secure and the non-secure URL. Whichever of set_url or
-    /// set_secure_url ran last decides where every relay sends.
+    /// Dispatch for the non-secure URL, set by set_url.
     /// </summary>
     private static Dispatch s_dispatch = null;
+
+    //! Dispatch for the secure URL, set by set_secure_url.
+    private static Dispatch s_secure_dispatch = null;
 
     //! Used for unit testing for representing the entire response data.
     private static Dictionary<string,object> m_unit_test_response_data = null;
@@ -297,8 +299,7 @@ public class SweepstakesApiRelay : GCServerRelay
             TextAlertDisplay.Instance.display_debug_alert("SweepstakesApiRelay Custom URL: " + s_url);
         }
 
-        // Reconnecting replaces the shared dispatch, so relays already using the other URL switch
-        // too.
+        // Reconnecting replaces only the non-secure dispatch.
         s_dispatch = Dispatch.connect(s_url, string.Empty);
     }
 
@@ -329,15 +330,24 @@ public class SweepstakesApiRelay : GCServerRelay
             TextAlertDisplay.Instance.display_debug_alert("SweepstakesApiRelay Custom Secure URL: " + s_secure_url);
         }
 
-        s_dispatch = Dispatch.connect(s_secure_url, string.Empty);
+        s_secure_dispatch = Dispatch.connect(s_secure_url, string.Empty);
     }
 
     Dispatch get_dispatch()
     {
+        // Nonce relays use the secure dispatch and all others use the plain one.
+        if (RequiresNonce)
+        {
+            if (s_secure_dispatch == null)
+            {
+                s_secure_dispatch = Dispatch.connect(get_url(), string.Empty);
+            }
+
+            return s_secure_dispatch;
+        }
+
         if(s_dispatch == null)
         {
-            // When no URL setter has run yet, the first relay's nonce requirement picks which URL
-            // the shared dispatch connects to.
             s_dispatch = Dispatch.connect(get_url(), string.Empty);
         }
 
