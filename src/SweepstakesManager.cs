@@ -327,6 +327,9 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 		if (!string.IsNullOrEmpty(email_data) || !string.IsNullOrEmpty(name_data)) {
 			PlayerPrefs.SetString(CONTACT_INFO_SAVE_KEY, CryptoUtilities.gc_rc4_encrypt(STORED_INFO_KEY, email_data));
 			PlayerPrefs.SetString(NAME_INFO_SAVE_KEY, CryptoUtilities.gc_rc4_encrypt(STORED_INFO_KEY, name_data));
+		} else {
+			PlayerPrefs.DeleteKey(CONTACT_INFO_SAVE_KEY);
+			PlayerPrefs.DeleteKey(NAME_INFO_SAVE_KEY);
 		}
 	}
 
@@ -504,7 +507,9 @@ public class SweepstakesManager : Singleton<SweepstakesManager> {
 		if (promotion_info != null && m_current_promotion != null) {
 			promotion_info.SweepstakesTypes.AddRange(m_current_promotion.SweepstakesTypes.Where(x => !promotion_info.SweepstakesTypes.Exists(y => y.Type == x.Type)));
 		}
-		m_current_promotion = promotion_info;
+		if (error_code == SweepstakesApiRelay.ErrorCode.None) {
+			m_current_promotion = promotion_info;
+		}
 		update_sweepstakes_promotion_info();
 		save_promotion_info();
 
