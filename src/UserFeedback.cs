@@ -627,6 +627,8 @@ public class UserFeedback : Singleton<UserFeedback>
         // mail to that address. This check comes first, so it overrides the editor and developer
         // targets. The comparison is lowercase, so "QA@..." also matches.
         if(lowercase_subject.Contains(" ") == false &&
+            lowercase_subject.Contains(",") == false &&
+            lowercase_subject.IndexOf('@') == lowercase_subject.LastIndexOf('@') &&
             lowercase_subject.EndsWith("@dalratec.com"))
         {
             target_email = lowercase_subject;
