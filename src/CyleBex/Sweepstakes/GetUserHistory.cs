@@ -209,7 +209,7 @@ namespace CyleBex.Sweepstakes
 
                 yearlyWinnings.TryGetValue(KEY_YEARLY_WINNINGS_AMOUNT, out value);
                 // The amount is kept as a float, so fractional winnings such as 12.5 survive.
-                winnings.CurrentWinnings = Convert.ToSingle(value);
+                winnings.CurrentWinnings = Convert.ToSingle(value, CultureInfo.InvariantCulture);
 
                 yearlyWinnings.TryGetValue(KEY_YEARLY_WINNINGS_AMOUNT_TYPE, out value);
                 winnings.CurrencyType = value as string;
