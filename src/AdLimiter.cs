@@ -88,7 +88,7 @@ public class AdLimiterTimeout : AdLimiter
 
     public override void parse_parameters(Dictionary<string, object> param_in)
     {
-        m_seconds = System.Convert.ToSingle(param_in["Seconds"]);
+        m_seconds = System.Convert.ToSingle(param_in["Seconds"], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public override bool should_show()
@@ -129,7 +129,7 @@ public class AdLimiterMaxPerPeriod : AdLimiter
     public override void parse_parameters(Dictionary<string, object> param_in)
     {
         m_times_per_period = System.Convert.ToInt32(param_in["Times"]);
-        m_seconds_in_period = System.Convert.ToSingle(param_in["Seconds"]);
+        m_seconds_in_period = System.Convert.ToSingle(param_in["Seconds"], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public override bool should_show()
