@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 public class AppsFlyer
@@ -62,7 +63,7 @@ public class AppsFlyer
 		try
 		{
 			//dynamically call the track event method so this plugin isn't reliant upon the integration of the event metrics plugin
-			Type type = Type.GetType("Metrics");
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType("Metrics")).FirstOrDefault(found => found != null);
 			if(type == null)
 			{
 				return;
@@ -74,7 +75,7 @@ public class AppsFlyer
 				return;
 			}
 			
-			Type metric_event_data_type = Type.GetType("MetricEventData");
+			Type metric_event_data_type = AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType("MetricEventData")).FirstOrDefault(found => found != null);
 			if(metric_event_data_type == null)
 			{
 				return;
