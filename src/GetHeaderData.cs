@@ -30,6 +30,8 @@ public class GetHeaderData : CloudSaveApiRelay
 		Dispatch dispatch = get_dispatch();
 		if (dispatch == null)
 		{
+			ServerCode = VerificationCodes.ServerUnreachable;
+			invoke_on_call_finished_event();
 			return;
 		}
 

@@ -54,6 +54,8 @@ public class PostSaveData : CloudSaveApiRelay
 		Dispatch dispatch = get_dispatch();
 		if (dispatch == null)
 		{
+			ServerCode = VerificationCodes.ServerUnreachable;
+			invoke_on_call_finished_event();
 			return;
 		}
 
