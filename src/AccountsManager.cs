@@ -177,8 +177,7 @@ public class AccountsManager : Singleton<AccountsManager>
 
         foreach (var service in AccountAdapters)
         {
-            var service_id = string.Empty;
-            service_id = PlayerPrefs.GetString(SAVE_KEY_PREFIX + service.AdapterType + "user_id", string.Empty);
+            var service_id = PlayerPrefs.GetString(SAVE_KEY_PREFIX + service.AdapterType + "user_id", string.Empty);
             bool was_logged_in = !string.IsNullOrEmpty(service_id);
 
             if (was_logged_in)
@@ -600,9 +599,8 @@ public class AccountsManager : Singleton<AccountsManager>
         // If the user doesn't exist, show it
         if (data.TryGetValue(KEY_SUGGESTED_USERNAME, out response_obj))
         {
-            var adi = AccountsApiRelay.ErrorCode.UserDoesntExist;
             var suggested_username = response_obj as string;
-            on_create_or_login_result(new AccountResponseInfo(adi, suggested_username, string.Empty, string.Empty, string.Empty, string.Empty), from_create);
+            on_create_or_login_result(new AccountResponseInfo(AccountsApiRelay.ErrorCode.UserDoesntExist, suggested_username, string.Empty, string.Empty, string.Empty, string.Empty), from_create);
             return;
         }
 
@@ -652,9 +650,7 @@ public class AccountsManager : Singleton<AccountsManager>
         save_data();
         store_session_cypher_keys();
 
-        var GCID_temp = GCID;
-        var ST_temp = SessionToken;
-        on_create_or_login_result(new AccountResponseInfo(AccountsApiRelay.ErrorCode.None, string.Empty, GCID_temp, username, ST_temp, GCDisplayName), from_create);
+        on_create_or_login_result(new AccountResponseInfo(AccountsApiRelay.ErrorCode.None, string.Empty, GCID, username, SessionToken, GCDisplayName), from_create);
     }
 
     private void early_fail_create_or_login(bool from_create)
@@ -725,8 +721,8 @@ public class AccountsManager : Singleton<AccountsManager>
         data[KEY_ENCRYPTION_KEYS] = encrypted_keys;
 
         add_required_data_fields(data);
-        AccountsApiRelay create_or_login_server_call = new AccountsApiRelay(data, false);
-        create_or_login_server_call.send();
+        AccountsApiRelay session_keys_relay = new AccountsApiRelay(data, false);
+        session_keys_relay.send();
     }
 
     public static event System.Action<AccountServiceType, bool> on_account_logout_event = null;
@@ -925,9 +921,9 @@ public class AccountsManager : Singleton<AccountsManager>
             return;
         }
 
-        object obj2;
-        renew_token_server_message.ResponseData.TryGetValue(KEY_SESSION_TOKEN, out obj2);
-        string session_token = obj2 as string;
+        object response_obj;
+        renew_token_server_message.ResponseData.TryGetValue(KEY_SESSION_TOKEN, out response_obj);
+        string session_token = response_obj as string;
 
         if (string.IsNullOrEmpty(session_token))
         {
@@ -1110,7 +1106,7 @@ public class AccountsManager : Singleton<AccountsManager>
         m_pending_service_type = AccountServiceType.Invalid;
 
         if (on_account_attach_event != null)
-            on_account_attach_event(new AccountResponseInfo(AccountsApiRelay.ErrorCode.None + (succeeded ? 0 : 100), string.Empty, string.Empty, string.Empty, string.Empty, string.Empty));
+            on_account_attach_event(new AccountResponseInfo(succeeded ? AccountsApiRelay.ErrorCode.None : AccountsApiRelay.ErrorCode.UnknownError, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty));
     }
 
     private void attach_failed_result(AccountResponseInfo response_info)
@@ -1173,7 +1169,7 @@ public class AccountsManager : Singleton<AccountsManager>
         Dictionary<string, object> data = new Dictionary<string, object>();
         data[KEY_ACTION] = ACTION_DETACH_ACCOUNT_LINK;
         data[KEY_SESSION_TOKEN] = SessionToken;
-        data[KEY_TARGET_ACCOUNTS] = service_types.Select(x => { var name = x.ToString(); return name; }).ToArray();
+        data[KEY_TARGET_ACCOUNTS] = service_types.Select(x => x.ToString()).ToArray();
         data[KEY_FORCE_DETACH] = force_detach;
 
         add_required_data_fields(data);
@@ -1354,9 +1350,9 @@ public class AccountsManager : Singleton<AccountsManager>
         data[KEY_DISPLAY_NAME] = display_name;
         add_required_data_fields(data);
 
-        AccountsApiRelay sdn_relay = new AccountsApiRelay(data, true);
-        sdn_relay.on_call_finished_event += on_display_name_change_call_finished;
-        sdn_relay.send();
+        AccountsApiRelay display_name_change_relay = new AccountsApiRelay(data, true);
+        display_name_change_relay.on_call_finished_event += on_display_name_change_call_finished;
+        display_name_change_relay.send();
     }
 
     private void on_display_name_change_call_finished(object obj)
@@ -1501,8 +1497,8 @@ public class AccountsManager : Singleton<AccountsManager>
             return;
         }
 
-        object obj2;
-        bool is_valid_username = (response_msg.ResponseData.TryGetValue(KEY_VALID_USERNAME, out obj2)) ? ((bool)obj2) : false;
+        object response_obj;
+        bool is_valid_username = (response_msg.ResponseData.TryGetValue(KEY_VALID_USERNAME, out response_obj)) ? ((bool)response_obj) : false;
         if (is_valid_username == true)
         {
             response.ErrorCode = AccountsApiRelay.ErrorCode.None;
@@ -1510,8 +1506,8 @@ public class AccountsManager : Singleton<AccountsManager>
             return;
         }
 
-        response_msg.ResponseData.TryGetValue(KEY_SUGGESTED_USERNAME, out obj2);
-        string suggested_username = obj2 as string;
+        response_msg.ResponseData.TryGetValue(KEY_SUGGESTED_USERNAME, out response_obj);
+        string suggested_username = response_obj as string;
         if (string.IsNullOrEmpty(suggested_username) == false)
         {
             response.ErrorCode = AccountsApiRelay.ErrorCode.UserExists;
@@ -1597,24 +1593,24 @@ public class AccountsManager : Singleton<AccountsManager>
             return;
         }
 
-        object obj2;
+        object response_obj;
 
-        bool validation_success = response_msg.ResponseData.TryGetValue(KEY_LINKED_ACCOUNTS, out obj2);
+        bool validation_success = response_msg.ResponseData.TryGetValue(KEY_LINKED_ACCOUNTS, out response_obj);
         if (validation_success == false)
         {
             early_fail_account_check();
             return;
         }
 
-        List<object> data_from_server = obj2 as List<object>;
+        List<object> data_from_server = response_obj as List<object>;
         if (data_from_server.is_null_or_empty())
         {
             early_fail_account_check();
             return;
         }
 
-        response_msg.ResponseData.TryGetValue(KEY_NEW_ACCOUNTS, out obj2);
-        List<object> new_accounts = obj2 as List<object>;
+        response_msg.ResponseData.TryGetValue(KEY_NEW_ACCOUNTS, out response_obj);
+        List<object> new_accounts = response_obj as List<object>;
         if (!new_accounts.is_null_or_empty())
         {
             Dictionary<string, object> new_accounts_object = new Dictionary<string, object>();
@@ -1623,8 +1619,8 @@ public class AccountsManager : Singleton<AccountsManager>
             data_from_server.Add(new_accounts_object);
         }
 
-        response_msg.ResponseData.TryGetValue(KEY_INVALID_ACCOUNTS, out obj2);
-        List<object> invalid_accounts = obj2 as List<object>;
+        response_msg.ResponseData.TryGetValue(KEY_INVALID_ACCOUNTS, out response_obj);
+        List<object> invalid_accounts = response_obj as List<object>;
         if (!invalid_accounts.is_null_or_empty())
         {
             foreach (object account_obj in invalid_accounts)
