@@ -90,9 +90,9 @@ public partial class ABVariables
     public static readonly ABVariableInt PREMIUM_COIN_COOLDOWN = new ABVariableInt("DozerDollarCoinCooldownAmount", 15, new int?(0), null);
     public static readonly ABVariableInt PRIMARY_CURRENCY_STARTING_AMOUNT = new ABVariableInt("PrimaryCurrencyStartingAmount", 40, new int?(0), null);
     public static readonly ABVariableInt PREMIUM_CURRENCY_STARTING_AMOUNT = new ABVariableInt("PremiumCurrencyStartingAmount", 5, new int?(0), null);
-    public static readonly ABVariableInt DOZER_DOLLAR_EARNED_MULTIPLIER = new ABVariableInt("DozerDollarEarnedMultiplier", 4, new int?(1), null);
-    public static readonly ABVariableInt DOZER_DOLLAR_BOUGHT_MULTIPLIER = new ABVariableInt("DozerDollarBoughtMultiplier", 1, new int?(1), null);
-    public static readonly ABVariableFloat DOZER_DOLLAR_COST_MULTIPLIER = new ABVariableFloat("DozerDollarCostMultiplier", 4f, new float?(1f), null);
+    public static readonly ABVariableInt DOZER_DOLLAR_EARNED_MULTIPLIER = new ABVariableInt("DozerDollarEarnedMultiplier", DOZER_DOLLAR_EARNED_MULTIPLIER_DEFAULT, new int?(1), null);
+    public static readonly ABVariableInt DOZER_DOLLAR_BOUGHT_MULTIPLIER = new ABVariableInt("DozerDollarBoughtMultiplier", DOZER_DOLLAR_BOUGHT_MULTIPLIER_DEFAULT, new int?(1), null);
+    public static readonly ABVariableFloat DOZER_DOLLAR_COST_MULTIPLIER = new ABVariableFloat("DozerDollarCostMultiplier", DOZER_DOLLAR_COST_MULTIPLIER_DEFAULT, new float?(1f), null);
     public static readonly ABVariableInt PREMIUM_CURRENCY_COST_COIN_SHOWER = new ABVariableInt("PremiumCurrency.Cost.BonusItem.CoinShower", 5, new int?(1), null);
     public static readonly ABVariableInt PREMIUM_CURRENCY_COST_COIN_WALL = new ABVariableInt("PremiumCurrency.Cost.BonusItem.CoinWall", 3, new int?(1), null);
     public static readonly ABVariableInt PREMIUM_CURRENCY_COST_PRIZE_BOX = new ABVariableInt("PremiumCurrency.Cost.BonusItem.PrizeBox", 5, new int?(1), null);
@@ -154,9 +154,9 @@ public partial class ABVariables
     public static readonly ABVariableInt DOZER_DOLLAR_EARN_TIMER_SKIP_TIMER_SKIP_PRIZE_CLAW_TWO = new ABVariableInt("PremiumCurrency.Earn.Puzzles.TimerSkipPrizeClawTwo", 4, new int?(1), null);
     public static readonly ABVariableInt DOZER_DOLLAR_EARN_TIMER_SKIP_TIMER_SKIP_SONGZ = new ABVariableInt("PremiumCurrency.Earn.Puzzles.TimerSkipSongz", 4, new int?(1), null);
     public static readonly ABVariableInt DOZER_DOLLAR_EARN_NOTIFICATIONS = new ABVariableInt("PremiumCurrency.Earn.MiscItem.Notifications", 1, new int?(1), null);
-    public static readonly ABVariableInt TAPJOY_UNCOMMON_REWARD_THRESHOLD = new ABVariableInt("TapjoyUncommonRewardThreshold", 250, new int?(1), null);
+    public static readonly ABVariableInt TAPJOY_UNCOMMON_REWARD_THRESHOLD = new ABVariableInt("TapjoyUncommonRewardThreshold", TAPJOY_UNCOMMON_REWARD_THRESHOLD_DEFAULT, new int?(1), null);
     public static readonly ABVariableInt TAPJOY_RARE_REWARD_THRESHOLD = new ABVariableInt("TapjoyRareRewardThreshold", 900, new int?(1), null);
-    public static readonly ABVariableInt TAPJOY_DOZER_DOLLAR_REWARD_AMOUNT = new ABVariableInt("TapjoyDozerDollarRewardAmount", 5, new int?(1), null);
+    public static readonly ABVariableInt TAPJOY_DOZER_DOLLAR_REWARD_AMOUNT = new ABVariableInt("TapjoyDozerDollarRewardAmount", TAPJOY_REWARD_AMOUNT_DEFAULT, new int?(1), null);
     public static readonly ABVariableString IMPULSE_SAVE_SYSTEM_TYPE = new ABVariableString("ImpulseMechanics.ImpulseSaveSystemType", "disabled");
     public static readonly ABVariableString IMPULSE_SPAWN_SYSTEM_TYPE = new ABVariableString("ImpulseMechanics.ImpulseSpawnSystemType", "disabled");
     public static readonly ABVariableBool INTERSTITIAL_EXTERNAL_ENABLED = new ABVariableBool("InterstitialValues.External.SystemEnabled", true);
@@ -273,20 +273,20 @@ public partial class ABVariables
     public static readonly ABVariableString SHOP_PRIMARY_CURRENCY_TIER_3_SALE_PRODUCT_ID = new ABVariableString("Shop.PrimaryCurrency.Tier3.SaleProductID", "currency.primary.sale.ten");
     public static readonly ABVariableString SHOP_PRIMARY_CURRENCY_TIER_3_DISCOUNT_1_ID = new ABVariableString("Shop.PrimaryCurrency.Tier3.Discount1ProductID", "currency.primary.d20.p8");
     public static readonly ABVariableString SHOP_PRIMARY_CURRENCY_TIER_3_DISCOUNT_2_ID = new ABVariableString("Shop.PrimaryCurrency.Tier3.Discount2ProductID", "currency.primary.d40.p6");
-    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_1_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier1.Value", 5, new int?(1), null);
-    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_1_SALE_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier1.SaleValue", 10, new int?(1), null);
+    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_1_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier1.Value", PREMIUM_CURRENCY_TIER_1_VALUE_DEFAULT, new int?(1), null);
+    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_1_SALE_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier1.SaleValue", PREMIUM_CURRENCY_TIER_1_SALE_VALUE_DEFAULT, new int?(1), null);
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_1_PRODUCT_ID = new ABVariableString("Shop.PremiumCurrency.Tier1.ProductID", "currency.premium.variant.one");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_1_SALE_PRODUCT_ID = new ABVariableString("Shop.PremiumCurrency.Tier1.SaleProductID", "currency.premium.sale.one");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_1_DISCOUNT_1_ID = new ABVariableString("Shop.PremiumCurrency.Tier1.Discount1ProductID", "currency.premium.d20.p1.6");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_1_DISCOUNT_2_ID = new ABVariableString("Shop.PremiumCurrency.Tier1.Discount2ProductID", "currency.premium.d40.p1.2");
-    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_2_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier2.Value", 30, new int?(1), null);
-    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_2_SALE_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier2.SaleValue", 60, new int?(1), null);
+    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_2_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier2.Value", PREMIUM_CURRENCY_TIER_2_VALUE_DEFAULT, new int?(1), null);
+    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_2_SALE_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier2.SaleValue", PREMIUM_CURRENCY_TIER_2_SALE_VALUE_DEFAULT, new int?(1), null);
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_2_PRODUCT_ID = new ABVariableString("Shop.PremiumCurrency.Tier2.ProductID", "currency.premium.variant.two");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_2_SALE_PRODUCT_ID = new ABVariableString("Shop.PremiumCurrency.Tier2.SaleProductID", "currency.premium.sale.two");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_2_DISCOUNT_1_ID = new ABVariableString("Shop.PremiumCurrency.Tier2.Discount1ProductID", "currency.premium.d20.p8");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_2_DISCOUNT_2_ID = new ABVariableString("Shop.PremiumCurrency.Tier2.Discount2ProductID", "currency.premium.d40.p6");
-    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_3_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier3.Value", 100, new int?(1), null);
-    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_3_SALE_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier3.SaleValue", 200, new int?(1), null);
+    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_3_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier3.Value", PREMIUM_CURRENCY_TIER_3_VALUE_DEFAULT, new int?(1), null);
+    public static readonly ABVariableInt SHOP_PREMIUM_CURRENCY_TIER_3_SALE_VALUE = new ABVariableInt("Shop.PremiumCurrency.Tier3.SaleValue", PREMIUM_CURRENCY_TIER_3_SALE_VALUE_DEFAULT, new int?(1), null);
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_3_PRODUCT_ID = new ABVariableString("Shop.PremiumCurrency.Tier3.ProductID", "currency.premium.variant.three");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_3_SALE_PRODUCT_ID = new ABVariableString("Shop.PremiumCurrency.Tier3.SaleProductID", "currency.premium.sale.three");
     public static readonly ABVariableString SHOP_PREMIUM_CURRENCY_TIER_3_DISCOUNT_1_ID = new ABVariableString("Shop.PremiumCurrency.Tier3.Discount1ProductID", "currency.premium.d20.p16");
@@ -818,7 +818,7 @@ public partial class ABVariables
     /// The default 0.027 sits inside the shown pair 0.021 and 0.029. An override outside that band
     /// does not fit this pairing.
     /// </summary>
-    public static readonly ABVariableFloat FIXED_DELTA_TIME = new ABVariableFloat("Physics.FixedTimeStep", 0.027f, new float?(0.021f), new float?(0.029f));
+    public static readonly ABVariableFloat FIXED_DELTA_TIME = new ABVariableFloat("Physics.FixedTimeStep", FIXED_DELTA_TIME_DEFAULT, new float?(FIXED_DELTA_TIME_MIN), new float?(FIXED_DELTA_TIME_MAX));
     public static readonly ABVariableInt MYSTERY_BOX_UNLOCK_LEVEL = new ABVariableInt("MysteryBox.Other.UnlockLevel", 4, new int?(1), null);
     public static readonly ABVariableFloat MYSTERY_BOX_RESET_TIMEHOURS = new ABVariableFloat("MysteryBox.Other.ResetTimeHours", 24f, new float?(1f), null);
     public static readonly ABVariableInt MYSTERY_BOX_COLLECTION_LIMIT = new ABVariableInt("MysteryBox.Other.CollectionLimit", 3, new int?(1), null);
