@@ -22,8 +22,7 @@ public abstract class AchievementBase
 
     public override string ToString()
     {
-        var output = string.Format("Identifier: {0}, DisplayName: {1}, Description: {2}, IsHidden: {3}, CurrentAmount: {4}, TargetAmount: {5}, HasCompleted: {6}, HasClaimed: {7}, AdditionalData: {8}", 
+        return string.Format("Identifier: {0}, DisplayName: {1}, Description: {2}, IsHidden: {3}, CurrentAmount: {4}, TargetAmount: {5}, HasCompleted: {6}, HasClaimed: {7}, AdditionalData: {8}", 
             Identifier, DisplayName, Description, IsHidden, CurrentAmount, TargetAmount, HasCompleted, HasClaimed, AdditionalData);
-        return output;
     }
 }

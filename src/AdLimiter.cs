@@ -95,9 +95,9 @@ public class AdLimiterTimeout : AdLimiter
     {
         // Game time since startup, so it pauses with the game and resets on restart; the first
         // check passes once Seconds have elapsed.
-        float real_time = Time.time;
+        float now = Time.time;
         // Strictly greater: with Seconds 60, a check exactly 60 seconds later still fails.
-        return real_time - m_last_shown_time > m_seconds;
+        return now - m_last_shown_time > m_seconds;
     }
 
     public override bool should_ignore_global()

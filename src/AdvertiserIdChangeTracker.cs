@@ -27,20 +27,20 @@ public class AdvertiserIdChangeTracker : Singleton<AdvertiserIdChangeTracker>
         // History is stored as entries joined by "|". RemoveEmptyEntries means an empty or missing
         // key yields no entries.
         string[] historyParts = history.Split(new []{'|'}, StringSplitOptions.RemoveEmptyEntries);
-        string[] lastX;
+        string[] newest_entries;
         // Keeps only the newest MAX_NUM_HISTORY entries. For example, from 14 saved parts it
         // copies parts 4 to 13.
         if (historyParts.Length > MAX_NUM_HISTORY)
         {
-            lastX = new string[MAX_NUM_HISTORY];
-            Array.Copy(historyParts, historyParts.Length - MAX_NUM_HISTORY, lastX, 0, MAX_NUM_HISTORY);
+            newest_entries = new string[MAX_NUM_HISTORY];
+            Array.Copy(historyParts, historyParts.Length - MAX_NUM_HISTORY, newest_entries, 0, MAX_NUM_HISTORY);
         }
         else
         {
-            lastX = historyParts;
+            newest_entries = historyParts;
         }
 
-        m_change_history = new CircularBuffer<string>(MAX_NUM_HISTORY, lastX);
+        m_change_history = new CircularBuffer<string>(MAX_NUM_HISTORY, newest_entries);
         m_last_advertiser_id = PlayerPrefs.GetString(LAST_ADVERTISER_ID_SAVE_KEY, string.Empty);
 
         DeviceUtilities.OnAdvertiserIDObtained += on_advertiser_id_obtained_listener;
@@ -79,10 +79,7 @@ public class AdvertiserIdChangeTracker : Singleton<AdvertiserIdChangeTracker>
 
         // Uses a round-trip "o" timestamp. The "|" separator must never appear inside an entry, or
         // the split in initialize would break it apart.
-        string emitLog = DateTime.Now.ToString("o") + " : " + m_last_advertiser_id;
-        m_change_history.Add(emitLog);
-        string[] lastXLog = m_change_history.ToArray();
-        string lastXRawLog = String.Join("|", lastXLog);
-        PlayerPrefs.SetString(ADVERTISER_ID_CHANGE_HISTORY_SAVE_KEY, lastXRawLog);
+        m_change_history.Add(DateTime.Now.ToString("o") + " : " + m_last_advertiser_id);
+        PlayerPrefs.SetString(ADVERTISER_ID_CHANGE_HISTORY_SAVE_KEY, String.Join("|", m_change_history.ToArray()));
     }
 }

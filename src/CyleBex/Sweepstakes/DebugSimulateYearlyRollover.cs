@@ -42,7 +42,7 @@ namespace CyleBex.Sweepstakes
             dict[KEY_ACTION] = ACTION;
             // MaxValue sends a null start_date. Any other date is sent as local time in
             // "yyyy-MM-dd HH:mm:ss" with no zone.
-            dict[KEY_ROLLOVER_DATE] = rollover_date != DateTime.MaxValue ? rollover_date.ToString("yyyy-MM-dd HH:mm:ss") : (string)null;
+            dict[KEY_ROLLOVER_DATE] = rollover_date != DateTime.MaxValue ? rollover_date.ToString("yyyy-MM-dd HH:mm:ss") : null;
 
             // Only the required fields are added here. Game data fields are not.
             SweepstakesApiRelay.add_required_data_fields(dict);
