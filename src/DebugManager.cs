@@ -311,10 +311,10 @@ public class DebugManager
     {
         string function_name = string.Empty;
 
-        MethodBase method_name = get_method_base(num_stack_rewinds);
-        if (method_name != null)
+        MethodBase method = get_method_base(num_stack_rewinds);
+        if (method != null)
         {
-            function_name = method_name.Name;
+            function_name = method.Name;
         }
         
         return function_name;
@@ -324,10 +324,10 @@ public class DebugManager
     {
         string function_name = string.Empty;
 
-        MethodBase method_name = get_method_base(num_stack_rewinds);
-        if (method_name != null)
+        MethodBase method = get_method_base(num_stack_rewinds);
+        if (method != null)
         {
-            function_name = method_name.DeclaringType.Name + "::" + method_name.Name;
+            function_name = method.DeclaringType.Name + "::" + method.Name;
         }
         
         return function_name;
@@ -335,7 +335,7 @@ public class DebugManager
 
     private static MethodBase get_method_base(int num_stack_rewinds)
     {
-        MethodBase method_name = null;
+        MethodBase method = null;
 
         var stack = new StackTrace();
         int frame = 2 + num_stack_rewinds;
@@ -344,10 +344,10 @@ public class DebugManager
         var stack_frame = stack.GetFrame(frame);
         if (stack_frame != null)
         {
-            method_name = stack_frame.GetMethod();
+            method = stack_frame.GetMethod();
         }
         
-        return method_name;
+        return method;
     }
 
     public static string get_current_stack_trace(int num_stack_rewinds = 1)

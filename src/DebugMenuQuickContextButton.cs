@@ -34,17 +34,17 @@ public class DebugMenuQuickContextButton : MonoBehaviour
             // If the instance has not been initialized yet, do it.
             if (s_instance == null)
             {
-                GameObject debugManager = GameObject.Find("DebugMenuQuickContextButton");
-                if (debugManager == null)
+                GameObject button_object = GameObject.Find("DebugMenuQuickContextButton");
+                if (button_object == null)
                 {
-                    debugManager = new GameObject("DebugMenuQuickContextButton", typeof(DebugMenuQuickContextButton));
+                    button_object = new GameObject("DebugMenuQuickContextButton", typeof(DebugMenuQuickContextButton));
                 }
-                s_instance = debugManager.GetComponent<DebugMenuQuickContextButton>();
+                s_instance = button_object.GetComponent<DebugMenuQuickContextButton>();
                 s_instance.initialize();
                 // Finally, attach the gameobject to be persistent.
                 if (Application.isPlaying)
                 {
-                    DontDestroyOnLoad(debugManager);
+                    DontDestroyOnLoad(button_object);
                 }
             }
             

@@ -109,16 +109,16 @@ public class ErrorDisplay : MonoBehaviour
             // If the instance has not been initialized yet, do it.
             if (s_instance == null)
             {
-                GameObject debugManager = GameObject.Find(ErrorDisplay.ASSET_FILE_NAME);
-                if (debugManager == null)
+                GameObject display_object = GameObject.Find(ErrorDisplay.ASSET_FILE_NAME);
+                if (display_object == null)
                 {
                     UnityEngine.Object resource = Resources.Load(ErrorDisplay.ASSET_FILE_NAME);
                     // Create an instance of the prefab.
-                    debugManager = Instantiate(resource) as GameObject;
-                    debugManager.name = ErrorDisplay.ASSET_FILE_NAME;
+                    display_object = Instantiate(resource) as GameObject;
+                    display_object.name = ErrorDisplay.ASSET_FILE_NAME;
                 }
-                s_instance = debugManager.GetComponent<ErrorDisplay>();
-                DontDestroyOnLoad(debugManager);
+                s_instance = display_object.GetComponent<ErrorDisplay>();
+                DontDestroyOnLoad(display_object);
             }
             
             return s_instance;
@@ -528,14 +528,14 @@ public class ErrorDisplay : MonoBehaviour
     /// <param name="color">Color to make texture.</param>
     private Texture2D make_colored_texture(Color color)
     {
-        var debug_texture = new Color[4];
-        for(var i = 0; i < debug_texture.Length; ++i)
+        var pixels = new Color[4];
+        for(var i = 0; i < pixels.Length; ++i)
         {
-            debug_texture[i] = color;
+            pixels[i] = color;
         }
 
         var return_texture = new Texture2D(2, 2);
-        return_texture.SetPixels(debug_texture);
+        return_texture.SetPixels(pixels);
         return_texture.Apply();
         return return_texture;
     }

@@ -101,11 +101,11 @@ public static class GCCloudSaveManager
 
 		try
 		{
-			GetHeaderData s_get_header_data = new GetHeaderData(AccountsManager.Instance.SessionToken);
-			s_get_header_data.on_call_finished_event += on_load_header_finished_listener;
-			s_get_header_data.MaxRetries = MAX_HEADER_GET_RETRY_ATTEMPTS;
+			GetHeaderData get_header_data = new GetHeaderData(AccountsManager.Instance.SessionToken);
+			get_header_data.on_call_finished_event += on_load_header_finished_listener;
+			get_header_data.MaxRetries = MAX_HEADER_GET_RETRY_ATTEMPTS;
 
-			s_get_header_data.send();
+			get_header_data.send();
 		}
 		catch (System.ArgumentException e)
 		{

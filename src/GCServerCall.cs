@@ -142,13 +142,13 @@ public class GCServerCall {
 				server_request.Data = encrypted_bytes;
 			} else {
 				// generate crypto keys based on the data
-				string data_hash = MiniJsonExtensions.to_json(Data);
-				string crypto_md5 = CryptoUtilities.gc_md5(data_hash);
+				string data_json = MiniJsonExtensions.to_json(Data);
+				string crypto_md5 = CryptoUtilities.gc_md5(data_json);
 				clipped_crypto_keys = new string[dictionary_length];
 				Data.Keys.CopyTo(clipped_crypto_keys, 0);
 				clipped_crypto_keys[crypto_index++] = crypto_md5;
 
-				server_request.DataStr = data_hash;
+				server_request.DataStr = data_json;
 				server_request.set_header(HEADER_CONTENT_TYPE, TYPE_APP_JSON);
 			}
 		} else {
@@ -250,16 +250,16 @@ public class GCServerCall {
 						return;
 					}
 					
-					byte[] packet_length_bytes = new byte[4];
-					memory_stream.Read(packet_length_bytes, 0, packet_length_bytes.Length);
-					int packet_length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(packet_length_bytes, 0));
-					if (packet_length < 0 || packet_length > memory_stream.Length - memory_stream.Position) {
-						response.ErrorStr = string.Format("Hash length in message '{0}' does not fit the returned data.", packet_length);
+					byte[] hash_length_bytes = new byte[4];
+					memory_stream.Read(hash_length_bytes, 0, hash_length_bytes.Length);
+					int hash_length = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(hash_length_bytes, 0));
+					if (hash_length < 0 || hash_length > memory_stream.Length - memory_stream.Position) {
+						response.ErrorStr = string.Format("Hash length in message '{0}' does not fit the returned data.", hash_length);
 						server_call_failed(response);
 						return;
 					}
 
-					byte[] incoming_hash = new byte[packet_length];
+					byte[] incoming_hash = new byte[hash_length];
 					memory_stream.Read(incoming_hash, 0, incoming_hash.Length);
 
 					byte[] encrypted_data = new byte[memory_stream.Length - memory_stream.Position];

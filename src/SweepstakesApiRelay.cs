@@ -293,8 +293,8 @@ public class SweepstakesApiRelay : GCServerRelay
         
         // The comparison is against the default value, so an A/B-served URL that differs from the
         // default still triggers the debug alert.
-        string the_development_url = Debug.isDebugBuild ? ABVariables.SWEEPSTAKES_DEVELOPMENT_URL.DefaultValue : ABVariables.SWEEPSTAKES_PRODUCTION_URL.DefaultValue;
-        if(s_url != the_development_url)
+        string default_url = Debug.isDebugBuild ? ABVariables.SWEEPSTAKES_DEVELOPMENT_URL.DefaultValue : ABVariables.SWEEPSTAKES_PRODUCTION_URL.DefaultValue;
+        if(s_url != default_url)
         {
             TextAlertDisplay.Instance.display_debug_alert("SweepstakesApiRelay Custom URL: " + s_url);
         }
@@ -324,8 +324,8 @@ public class SweepstakesApiRelay : GCServerRelay
         
         // The alert fires only when the secure URL differs from the built-in constant for this
         // build type.
-        string the_development_url = Debug.isDebugBuild ? DEVELOPMENT_URL_SECURE : PRODUCTION_URL_SECURE;
-        if(s_secure_url != the_development_url)
+        string default_url = Debug.isDebugBuild ? DEVELOPMENT_URL_SECURE : PRODUCTION_URL_SECURE;
+        if(s_secure_url != default_url)
         {
             TextAlertDisplay.Instance.display_debug_alert("SweepstakesApiRelay Custom Secure URL: " + s_secure_url);
         }

@@ -32,7 +32,7 @@ public class UnitTestClaimReward : UnitTest.TestCase
     /// </summary>
     public override void setup()
     {
-        var z_sweepstakes_manager = SweepstakesManager.Instance;
+        var sweepstakes_manager = SweepstakesManager.Instance;
 
         var email_hashes = new List<KeyValuePair<string, string>>
         {
@@ -50,7 +50,7 @@ public class UnitTestClaimReward : UnitTest.TestCase
 
         // These pairs are the only e-mails and names the manager can match in a claim. Any other
         // value ends in MissingData.
-        z_sweepstakes_manager.set_unit_test_data(email_hashes, full_name_hashes);
+        sweepstakes_manager.set_unit_test_data(email_hashes, full_name_hashes);
 
         // The faked reply must be set before get_user_history, because the call reads it right
         // away.

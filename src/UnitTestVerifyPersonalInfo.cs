@@ -42,7 +42,7 @@ public class UnitTestVerifyPersonalInfo : TestCase
     /// </summary>
     public override void setup()
     {
-        var sweepstakes = Singleton<SweepstakesManager>.Instance;
+        var sweepstakes_manager = Singleton<SweepstakesManager>.Instance;
 
         var test_hashed_emails = new List<KeyValuePair<string, string>>
         {
@@ -58,7 +58,7 @@ public class UnitTestVerifyPersonalInfo : TestCase
             new KeyValuePair<string, string>("name_3", "Name Three I Guess")
         };
 
-        sweepstakes.set_unit_test_data(test_hashed_emails, test_hashed_names);
+        sweepstakes_manager.set_unit_test_data(test_hashed_emails, test_hashed_names);
     }
 
     /// <summary>

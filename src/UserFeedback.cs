@@ -445,10 +445,10 @@ public class UserFeedback : Singleton<UserFeedback>
         // Timestamps from the file system are copied into the attachment headers so the receiver
         // sees the original file times.
         Attachment attachment = new Attachment(file_name, MediaTypeNames.Application.Octet);
-        ContentDisposition dispose = attachment.ContentDisposition;
-        dispose.CreationDate = File.GetCreationTime(file_name);
-        dispose.ModificationDate = File.GetLastWriteTime(file_name);
-        dispose.ReadDate = File.GetLastAccessTime(file_name);
+        ContentDisposition disposition = attachment.ContentDisposition;
+        disposition.CreationDate = File.GetCreationTime(file_name);
+        disposition.ModificationDate = File.GetLastWriteTime(file_name);
+        disposition.ReadDate = File.GetLastAccessTime(file_name);
         mail.Attachments.Add(attachment);
     }
 

@@ -250,12 +250,12 @@ namespace CyleBex.Sweepstakes
         bool replace_entry = false;
         for (int i = 0; i < AutoEntries.Count; i++)
         {
-          AutoEntryInfo quicki = AutoEntries[i];
-          if (quicki.SweepstakeGUID == au.SweepstakeGUID && quicki.RequiredEntryCount == au.RequiredEntryCount)
+          AutoEntryInfo existing_entry = AutoEntries[i];
+          if (existing_entry.SweepstakeGUID == au.SweepstakeGUID && existing_entry.RequiredEntryCount == au.RequiredEntryCount)
           {
             replace_entry = true;
-            quicki.CurrentEntryProgress = au.CurrentEntryProgress;
-            AutoEntries[i] = quicki;
+            existing_entry.CurrentEntryProgress = au.CurrentEntryProgress;
+            AutoEntries[i] = existing_entry;
           }
         }
 
@@ -281,13 +281,13 @@ namespace CyleBex.Sweepstakes
         bool replace_entry = false;
         for (int i = 0; i < AutoEntries.Count; i++)
         {
-          AutoEntryInfo quicki = AutoEntries[i];
-          if (quicki.SweepstakeGUID == au.SweepstakeGUID && quicki.RequiredEntryCount == au.RequiredEntryCount)
+          AutoEntryInfo existing_entry = AutoEntries[i];
+          if (existing_entry.SweepstakeGUID == au.SweepstakeGUID && existing_entry.RequiredEntryCount == au.RequiredEntryCount)
           {
             replace_entry = true;
-            quicki.RequiredEntryCount = au.RequiredEntryCount;
-            quicki.NumEntriesAwarded = au.NumEntriesAwarded;
-            AutoEntries[i] = quicki;
+            existing_entry.RequiredEntryCount = au.RequiredEntryCount;
+            existing_entry.NumEntriesAwarded = au.NumEntriesAwarded;
+            AutoEntries[i] = existing_entry;
           }
         }
 

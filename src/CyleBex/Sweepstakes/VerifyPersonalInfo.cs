@@ -38,10 +38,7 @@ namespace CyleBex.Sweepstakes
         const string KEY_HASHED_FULL_NAME = "hashed_full_name";
 
         const string KEY_VERIFIED_EMAIL = "verified_email_address";
-        /// <summary>
-        /// The constant name does not match the key: it reads the verified-name flag, not a name.
-        /// </summary>
-        const string KEY_FULL_NAME = "verified_full_name";
+        const string KEY_VERIFIED_FULL_NAME = "verified_full_name";
 
         const string KEY_OVER_TAX_LIMIT = "over_w9_limit";
         const string KEY_NEED_TAX_INFO = "need_w9";
@@ -127,7 +124,7 @@ namespace CyleBex.Sweepstakes
                 relay.ResponseData.TryGetValue(KEY_VERIFIED_EMAIL, out temp_obj);
                 if (temp_obj is bool) { result_info.EmailVerified = (bool)temp_obj; }
 
-                relay.ResponseData.TryGetValue(KEY_FULL_NAME, out temp_obj);
+                relay.ResponseData.TryGetValue(KEY_VERIFIED_FULL_NAME, out temp_obj);
                 if (temp_obj is bool) { result_info.FullNameVerified = (bool)temp_obj; }
 
                 relay.ResponseData.TryGetValue(KEY_OVER_TAX_LIMIT, out temp_obj);
