@@ -129,12 +129,12 @@ public class GooglePlayGamesLeaderboardsAdapter : LeaderboardsAdapterBase
 
     public override Int32 get_user_num_levels_completed(string user_id)
     {
-        return -1;
+        return LeaderboardsManager.ERROR_CODE_NO_DATA_FOUND;
     }
 
     public override int get_user_time_of_last_session(string user_id)
     {
-        return -1;
+        return LeaderboardsManager.ERROR_CODE_NO_DATA_FOUND;
     }
 
     private string get_google_id(string id)
