@@ -359,7 +359,7 @@ public class ErrorDisplay : MonoBehaviour
         float ad_offset_height = 0.0f;
         if(AdSystem.BannerVisible && AdSystem.BannerPosition == AdSystem.AdPosition.TOP)
         {
-            ad_offset_height = ((float) BANNER_HEIGHT / (float) BANNER_WIDTH) * (float) Screen.width;
+            ad_offset_height = (BANNER_HEIGHT / BANNER_WIDTH) * Screen.width;
         }
 
         // POSITIONING.

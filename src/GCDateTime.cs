@@ -129,8 +129,7 @@ public static class GCDateTime
         {
             using (System.IO.StreamReader sr = new System.IO.StreamReader(m_overrides_import_file_path))
             {
-                String line = sr.ReadToEnd();
-                return line;
+                return sr.ReadToEnd();
             }
         }
         catch (Exception) { }

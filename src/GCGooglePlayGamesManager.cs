@@ -303,9 +303,7 @@ public class GCGooglePlayGamesManager : ScriptableObject
     {
         if (result)
         {
-            var is_authenticated = false;
-
-            is_authenticated = PlayGamesPlatform.Instance.IsAuthenticated();
+            var is_authenticated = PlayGamesPlatform.Instance.IsAuthenticated();
 
             if (is_authenticated)
             {
@@ -355,9 +353,7 @@ public class GCGooglePlayGamesManager : ScriptableObject
             return;
         }
 
-        var users = new IUserProfile[] { };
-
-        users = PlayGamesPlatform.Instance.localUser.friends;
+        var users = PlayGamesPlatform.Instance.localUser.friends;
 
         // An empty list still fires the loaded event, but FriendsLoaded is not set to true here.
         if (users.Length == 0)
@@ -405,9 +401,7 @@ public class GCGooglePlayGamesManager : ScriptableObject
 
     private void on_application_resume_listener(bool new_session)
     {
-        var is_authenticated = false;
-
-        is_authenticated = PlayGamesPlatform.Instance.IsAuthenticated();
+        var is_authenticated = PlayGamesPlatform.Instance.IsAuthenticated();
 
         // Reloads only when the plugin reports a session and at least
         // SECONDS_BETWEEN_DATA_REQUESTS have passed since the last load.

@@ -133,9 +133,7 @@ public class GooglePlayGamesAchievementsAdapter : AchievementsAdapterBase
         // service already holds.
         if (!ach.Loaded)
         {
-            Int32 progress_amount = 0;
-            progress_amount = PlayGamesPlatform.Instance.get_current_progress (ach.AchievementId);
-            ach.load_progress(progress_amount);
+            ach.load_progress(PlayGamesPlatform.Instance.get_current_progress (ach.AchievementId));
         }
 
         PlayGamesPlatform.Instance.reveal_achievement(ach.AchievementId);
@@ -225,9 +223,7 @@ public class GooglePlayGamesAchievementsAdapter : AchievementsAdapterBase
 
             // Reloads server progress after every entry, so the cache ends up matching the service
             // even where nothing was sent.
-            Int32 progress_amount = 0;
-            progress_amount = PlayGamesPlatform.Instance.get_current_progress (ach.AchievementId);
-            pair.Value.load_progress(progress_amount);
+            pair.Value.load_progress(PlayGamesPlatform.Instance.get_current_progress (ach.AchievementId));
 
         }
     }
@@ -241,9 +237,7 @@ public class GooglePlayGamesAchievementsAdapter : AchievementsAdapterBase
 
         foreach(KeyValuePair<string, Achievement> pair in m_achievements)
         {
-            Int32 progress_amount = 0;
-            progress_amount = PlayGamesPlatform.Instance.get_current_progress (pair.Value.AchievementId);
-            pair.Value.load_progress(progress_amount);
+            pair.Value.load_progress(PlayGamesPlatform.Instance.get_current_progress (pair.Value.AchievementId));
         }
     }
 

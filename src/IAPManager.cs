@@ -202,8 +202,7 @@ public class IAPManager : MonoBehaviour, System.Collections.Generic.IEnumerable<
     {
         get
         {
-            float amount = PlayerPrefs.GetFloat(IAPManager.IAP_MAX_AMOUNT_SPENT_IN_LOCAL_CURRENCY_KEY);
-            return amount;
+            return PlayerPrefs.GetFloat(IAPManager.IAP_MAX_AMOUNT_SPENT_IN_LOCAL_CURRENCY_KEY);
         }
         private set
         {

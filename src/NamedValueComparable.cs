@@ -37,8 +37,7 @@ public class ComparableColor : IComparable
         ComparableColor compareColor = obj as ComparableColor;
         if (compareColor != null)
         {
-            UnityEngine.Color color = Color;
-            return color.r.CompareTo(compareColor.Color.r);
+            return Color.r.CompareTo(compareColor.Color.r);
         }
 
         throw new ArgumentException("Object is not a ComparableColor");

@@ -220,9 +220,8 @@ public class PredictionModel
         // We add the base parameters first. 
         if (add_base_parameter(RealTimePredictionManager.BaseParameterTypes.EventName, event_name))
         {
-            const int key = (int)RealTimePredictionManager.BaseParameterTypes.EventCount;
             if (add_base_parameter(
-                (RealTimePredictionManager.BaseParameterTypes)key, ++TotalEventCount))
+                RealTimePredictionManager.BaseParameterTypes.EventCount, ++TotalEventCount))
             {
                 if (add_base_parameter(
                     RealTimePredictionManager.BaseParameterTypes.Timestamp, 

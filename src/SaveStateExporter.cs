@@ -266,8 +266,7 @@ public static class SaveStateExporter
             return null;
         }
 
-        byte[] save_data = load_bytes_from_file_path(save_file_path);
-        return save_data;
+        return load_bytes_from_file_path(save_file_path);
     }
 
     public static byte[] load_bytes_from_file_path(string save_file_path)

@@ -405,11 +405,10 @@ public class UserFeedback : Singleton<UserFeedback>
     public void save_ab_variables(string file_path, ABTestManager.VariableValueType value_type = ABTestManager.VariableValueType.Local)
     {
         int capacity = int.MaxValue;
-        ABTestManager.VariableValueType type = value_type;
 
         // With an unlimited capacity only the first chunk is used. An empty list or empty
         // formatted text leaves any existing file untouched.
-        List<string> ab_variables_list = ABTestManager.get_all_variables_as_json(capacity, type);
+        List<string> ab_variables_list = ABTestManager.get_all_variables_as_json(capacity, value_type);
         if(ab_variables_list.Count == 0)
         {
             return;

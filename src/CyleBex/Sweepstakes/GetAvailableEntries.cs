@@ -239,8 +239,7 @@ namespace CyleBex.Sweepstakes
             }
 
             // Copy the hashed dictionary into a new dictionary
-            var avail_entries = hashed_entries.ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
-            return avail_entries;
+            return hashed_entries.ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
         }
     }
 }

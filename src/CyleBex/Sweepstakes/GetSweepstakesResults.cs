@@ -369,9 +369,8 @@ namespace CyleBex.Sweepstakes
 
                 object value;
 
-                var type = string.Empty;
                 rewardInfo.TryGetValue(KEY_REWARD_TYPE, out value);
-                type = value as string;
+                var type = value as string;
                 if (string.IsNullOrEmpty(type))
                 {
                     continue;
