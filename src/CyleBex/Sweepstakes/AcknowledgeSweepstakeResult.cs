@@ -30,23 +30,23 @@ namespace CyleBex.Sweepstakes
 		/// </summary>
 		public static void acknowledge_results(List<string> sweepstakes)
 		{
-			if(!NetworkStateManager.isConnected && s_pending_sweepstakes_guids == null)
-			{
-				on_acknowledge_results_result(SweepstakesApiRelay.ErrorCode.ServerError);
-				return;
-			}
-			
-			if(!AccountsManager.Instance.IsLoggedIn && s_pending_sweepstakes_guids == null)
-			{
-				on_acknowledge_results_result(SweepstakesApiRelay.ErrorCode.InvalidUser);
-				return;
-			}
-			
 			if(s_pending_sweepstakes_guids != null)
 			{
 				// Returns without raising on_acknowledge_results_finished, so the caller of a
 				// dropped request is never told.
 				return; // don't allow multiple requests at the same time
+			}
+			
+			if(!NetworkStateManager.isConnected)
+			{
+				on_acknowledge_results_result(SweepstakesApiRelay.ErrorCode.ServerError);
+				return;
+			}
+			
+			if(!AccountsManager.Instance.IsLoggedIn)
+			{
+				on_acknowledge_results_result(SweepstakesApiRelay.ErrorCode.InvalidUser);
+				return;
 			}
 			
 			s_pending_sweepstakes_guids = sweepstakes;
