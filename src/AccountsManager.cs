@@ -984,7 +984,8 @@ public class AccountsManager : Singleton<AccountsManager>
     {
         if (m_account_change_in_progress)
         {
-            on_account_attach_result(false);
+            if (on_account_attach_event != null)
+                on_account_attach_event(new AccountResponseInfo(AccountsApiRelay.ErrorCode.UnknownError, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty));
             return;
         }
 
@@ -1231,7 +1232,8 @@ public class AccountsManager : Singleton<AccountsManager>
     {
         if (m_account_change_in_progress)
         {
-            erase_account_result(AccountsApiRelay.ErrorCode.NotAllowed);
+            if (on_account_detach_event != null)
+                on_account_detach_event(AccountsApiRelay.ErrorCode.NotAllowed);
             return;
         }
 
@@ -1318,7 +1320,8 @@ public class AccountsManager : Singleton<AccountsManager>
 
         if (m_account_change_in_progress == true)
         {
-            on_display_name_change_result(AccountsApiRelay.ErrorCode.NotAllowed);
+            if (on_display_name_change_event != null)
+                on_display_name_change_event(AccountsApiRelay.ErrorCode.NotAllowed, GCDisplayName);
             return;
         }
 
@@ -1400,7 +1403,8 @@ public class AccountsManager : Singleton<AccountsManager>
     {
         if (m_account_change_in_progress == true)
         {
-            on_password_change_result(null);
+            if (on_password_change_event != null)
+                on_password_change_event(false);
             return;
         }
 

@@ -127,9 +127,11 @@ public class AccountsTests : IdentityTest
         var adapter = Accounts.get_account_adapter(AccountServiceType.GooglePlayGames);
         typeof(AccountAdapterBase).GetProperty("LastLoginResponseInfo").SetValue(adapter, null);
         Accounts.attach_new_account(AccountServiceType.GooglePlayGames);
-        Assert.True(wait_for(() => results.Count == 2));
+        // A second attach while the first runs is refused and leaves the first to finish.
+        Accounts.attach_new_account(AccountServiceType.GooglePlayGames);
+        Assert.True(wait_for(() => results.Count == 3));
 
-        Assert.Equal(new object[] { AccountsApiRelay.ErrorCode.None, AccountsApiRelay.ErrorCode.None }, results);
+        Assert.Equal(new object[] { AccountsApiRelay.ErrorCode.None, AccountsApiRelay.ErrorCode.UnknownError, AccountsApiRelay.ErrorCode.None }, results);
         Assert.Equal(new[] { AccountServiceType.GooglePlayGames }, Accounts.get_current_attached_services());
         Assert.Equal(new[] { "FriendOne", "FriendTwo" }, GCGooglePlayGamesManager.Instance.get_friends_sorted_by_name().Select((f) => f.UserName));
         Assert.Equal(PlayGamesPlatform.Instance.localUser.id, PlayerPrefs.GetString(AccountsManager.SAVE_KEY_PREFIX + "GooglePlayGamesuser_id"));
