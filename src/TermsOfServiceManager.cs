@@ -120,9 +120,8 @@ public static class TermsOfServiceManager
             PlayerPrefs.DeleteKey(TERMS_OF_SERVICE_MANAGER_GDPR_PERMISSION);
         }
 
-        // This also runs when nothing was ever saved, because the saved empty string differs from
-        // any non-empty ID.
-        if (!AdIDAtTimeOfApproval.Equals(DeviceUtilities.AdvertiserID))
+        // Only a stored answer is withdrawn; with nothing stored the prompt-disabled default applies.
+        if (PlayerPrefs.HasKey(TERMS_OF_SERVICE_MANAGER_LAST_APPROVAL_VERSION) && !AdIDAtTimeOfApproval.Equals(DeviceUtilities.AdvertiserID))
         {
             Dictionary<string, string> event_data = new Dictionary<string, string>();
             event_data["Type"] = "GDPR";

@@ -125,7 +125,10 @@ public class TermsOfServiceTests : EngineTest
     [Fact]
     public void the_consent_dialog_shows_at_start_with_the_product_name_and_a_yes_is_kept()
     {
-        // A new install: no consent yet and no prompt open (the statics of an earlier start cleared).
+        // A new install with the prompt off (the A/B default) counts as consenting.
+        typeof(TermsOfServiceManager).TypeInitializer.Invoke(null, null);
+        Assert.True(TermsOfServiceManager.IsGDPRPermissionGranted);
+        // No consent stored and no prompt open (the statics of an earlier start cleared).
         typeof(TermsOfServiceManager).GetProperty("IsGDPRPromptPending").SetValue(null, false);
         typeof(TermsOfServiceManager).GetField("s_on_gdpr_permission_response", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         PlayerPrefs.SetInt("CyleBex.TermsOfServiceManager.GDPRPermissionApprovalVersion", -1);
