@@ -233,9 +233,8 @@ public class DownloadRequest
 		this.Progress = 1.0f;
 		this.ResponseCode = m_request.responseCode;
 
-		// Only network errors count as failure here; an HTTP error status with a body falls
-		// through to the data and hash checks.
-		if (m_request.isNetworkError)
+		// A network error or an HTTP error status (its body is an error page) is a failure.
+		if (m_request.isNetworkError || m_request.responseCode >= 400)
 		{
 			// Failed
 			on_failure(m_request.error, false);
@@ -273,12 +272,13 @@ public class DownloadRequest
 
 			this.Status = RequestStatus.Succeeded;
 
-			// Cleared before the success callback so a listener can call send() again.
+			// Cleared, and this attempt's coroutine and request ended, before the success callback so
+			// a listener can call send() again.
 			m_is_ongoing = false;
+			CoroutineManager.Instance.stop_coroutine(this, CONNECT_COROUTINE_NAME);
+			m_request.Dispose();
 
 			invoke_on_succeeded_event();
-
-			m_request.Dispose();
 		}
 	}
 
@@ -293,10 +293,11 @@ public class DownloadRequest
         {
             this.ErrorMessage = error_message;
             this.Status = is_canceled ? RequestStatus.Canceled : RequestStatus.Failed;
+            // Ended before the callback, as on success, so a listener can call send() again.
+            CoroutineManager.Instance.stop_coroutine(this, CONNECT_COROUTINE_NAME);
+            m_request.Dispose();
 
             invoke_on_failed_event();
-
-            m_request.Dispose();
         }
         else
         {

@@ -34,13 +34,23 @@ public class DownloadTests : EngineTest
                 // The code's hosts are *.example; GAME_SERVICES_SERVER takes them to the local server.
                 var good = new DownloadRequest("https://cdn.studio.example/package.json", md5);
                 var bad = new DownloadRequest("http://127.0.0.1:" + port + "/package.json", "0123456789abcdef0123456789abcdef");
+                // An error status with its error page is a failure, not the data.
+                var missing = new DownloadRequest("https://cdn.studio.example/missing.json");
                 string actual_hash = null;
                 bad.on_hash_failed_event += (request, hash) => actual_hash = hash;
+                // Each listener sends its request once more from the callback.
+                int successes = 0, failures = 0;
+                good.on_succeeded_event += (request) => { if (++successes == 1) { request.send(); } };
+                bad.on_failed_event += (request) => { if (++failures == 1) { request.send(); } };
                 run_until(() => { try { new TcpClient("127.0.0.1", port).Dispose(); return true; } catch (SocketException) { return false; } });
                 good.send();
                 bad.send();
-                run_until(() => good.Status > DownloadRequest.RequestStatus.Ongoing && bad.Status > DownloadRequest.RequestStatus.Ongoing);
+                missing.send();
+                run_until(() => successes == 2 && failures == 2 && missing.Status > DownloadRequest.RequestStatus.Ongoing);
 
+                Assert.Equal(new[] { 2, 2 }, new[] { successes, failures });
+                Assert.Equal(DownloadRequest.RequestStatus.Failed, missing.Status);
+                Assert.Equal(404, missing.ResponseCode);
                 Assert.Equal(DownloadRequest.RequestStatus.Succeeded, good.Status);
                 Assert.Equal("{\"version\": 3}", good.Text);
                 Assert.Equal(1f, good.Progress);
