@@ -205,7 +205,8 @@ public class GooglePlayGamesAchievementsAdapter : AchievementsAdapterBase
         foreach(KeyValuePair<string, Achievement> pair in new List<KeyValuePair<string, Achievement>>(m_achievements))
         {
             Achievement ach = pair.Value;
-            if (ach.UnsentProgress != ach.CurrentProgress)
+            // A target of 0 means nothing was recorded for this achievement this session.
+            if (ach.TargetAmount > 0 && ach.UnsentProgress != ach.CurrentProgress)
             {
                 // Cached progress at or above the target is sent as a completion instead of an
                 // increment.

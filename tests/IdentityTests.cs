@@ -229,6 +229,15 @@ public class AchievementsAndLeaderboardsTests : IdentityTest
         adapter.refresh_data();
         adapter.update_achievement_progress("first_win", 100f, steps + 2, true);
         Assert.Equal(steps + 2, PlayGamesPlatform.Instance.GetAchievement(GOOGLE_ID).CurrentSteps);
+
+        // Posting leaves an achievement with only server progress, none recorded this session, as it is.
+        typeof(PlayGamesPlatform).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        sign_in_google_play();
+        PlayGamesPlatform.Instance.IncrementAchievement(GOOGLE_ID, 5, null);
+        var fresh_adapter = ScriptableObject.CreateInstance<GooglePlayGamesAchievementsAdapter>();
+        fresh_adapter.init();
+        fresh_adapter.post_data();
+        Assert.False(PlayGamesPlatform.Instance.GetAchievement(GOOGLE_ID).IsUnlocked);
     }
 
     [Fact]
