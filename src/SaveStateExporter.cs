@@ -634,7 +634,7 @@ public static class SaveStateExporter
         {
             values.Add(entry.Value);
             keys.Add(entry.Key);
-            string_entries_length += entry.Key.Length;
+            string_entries_length += System.Text.Encoding.UTF8.GetByteCount(entry.Key);
         }
 
         //calculate the required buffersize (num entries + des values + entry key string data)
@@ -656,11 +656,11 @@ public static class SaveStateExporter
         //Add the key string data
         for(int index = 0; index < num_entries; ++index)
         {
-            var string_length = keys[index].Length;
+            var string_length = System.Text.Encoding.UTF8.GetByteCount(keys[index]);
             var string_length_bytes = System.BitConverter.GetBytes(string_length);
             System.Buffer.BlockCopy(string_length_bytes,0,data_buffer, offset,sizeof(uint));
             offset += sizeof(uint);
-            var string_bytes = System.Text.Encoding.ASCII.GetBytes(keys[index]);
+            var string_bytes = System.Text.Encoding.UTF8.GetBytes(keys[index]);
             System.Buffer.BlockCopy(string_bytes,0,data_buffer,offset,string_length);
             offset += string_bytes.Length;
         }
@@ -696,7 +696,7 @@ public static class SaveStateExporter
             byte[] key_bytes = new byte[key_length];
             System.Buffer.BlockCopy(raw_save_data,save_data_byte_index,key_bytes,0,key_length);
             save_data_byte_index += key_length;
-            keys[index] = System.Text.Encoding.ASCII.GetString(key_bytes);
+            keys[index] = System.Text.Encoding.UTF8.GetString(key_bytes);
         }
 
         dictionary = new Dictionary<string, T>(num_save_values);
@@ -729,8 +729,8 @@ public static class SaveStateExporter
         {
             keys.Add(entry.Key);
             values.Add(entry.Value);
-            keys_length += (uint)entry.Key.Length;
-            values_length += (uint)entry.Value.Length;
+            keys_length += (uint)System.Text.Encoding.UTF8.GetByteCount(entry.Key);
+            values_length += (uint)System.Text.Encoding.UTF8.GetByteCount(entry.Value);
         }
 
         //calculate the required buffersize (num entries + value string data + entry key string data)
@@ -743,11 +743,11 @@ public static class SaveStateExporter
         var offset = sizeof(uint);
         for(int index = 0; index < values.Count; ++index)
         {
-            uint string_length = (uint)(values[index].Length);
+            uint string_length = (uint)System.Text.Encoding.UTF8.GetByteCount(values[index]);
             byte[] string_length_bytes = System.BitConverter.GetBytes(string_length);
             System.Buffer.BlockCopy(string_length_bytes,0,data_buffer,offset,sizeof(uint));
             offset += sizeof(uint);
-            byte[] value_bytes = System.Text.Encoding.ASCII.GetBytes(values[index]);
+            byte[] value_bytes = System.Text.Encoding.UTF8.GetBytes(values[index]);
             System.Buffer.BlockCopy(value_bytes,0,data_buffer,offset,(int)string_length);
             offset += value_bytes.Length;
         }
@@ -755,11 +755,11 @@ public static class SaveStateExporter
         //Add the key string data
         for(int index = 0; index < num_entries; ++index)
         {
-            int string_length = keys[index].Length;
+            int string_length = System.Text.Encoding.UTF8.GetByteCount(keys[index]);
             byte[] string_length_bytes = System.BitConverter.GetBytes(string_length);
             System.Buffer.BlockCopy(string_length_bytes,0,data_buffer, offset,sizeof(uint));
             offset += sizeof(uint);
-            byte[] key_bytes = System.Text.Encoding.ASCII.GetBytes(keys[index]);
+            byte[] key_bytes = System.Text.Encoding.UTF8.GetBytes(keys[index]);
             System.Buffer.BlockCopy(key_bytes,0,data_buffer,offset,string_length);
             offset += key_bytes.Length;
         }
@@ -787,7 +787,7 @@ public static class SaveStateExporter
             byte[] value_bytes = new byte[value_length];
             System.Buffer.BlockCopy(raw_save_data,save_data_byte_index,value_bytes,0,value_length);
             save_data_byte_index += value_length;
-            var value = System.Text.Encoding.ASCII.GetString(value_bytes);
+            var value = System.Text.Encoding.UTF8.GetString(value_bytes);
             values[index] = value;
         }
 
@@ -800,7 +800,7 @@ public static class SaveStateExporter
             byte[] key_bytes = new byte[key_length];
             System.Buffer.BlockCopy(raw_save_data,save_data_byte_index,key_bytes,0,key_length);
             save_data_byte_index += key_length;
-            keys[index] = System.Text.Encoding.ASCII.GetString(key_bytes);
+            keys[index] = System.Text.Encoding.UTF8.GetString(key_bytes);
         }
 
         dictionary = new Dictionary<string, string>(num_save_values);

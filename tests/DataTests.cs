@@ -78,10 +78,10 @@ public class StatsTests : EngineTest
 
 public class SaveStateExporterTests : EngineTest
 {
-    Dictionary<string, int> m_ints = new Dictionary<string, int> { { "coins", 120 }, { "level", -3 } };
+    Dictionary<string, int> m_ints = new Dictionary<string, int> { { "coins", 120 }, { "level", -3 }, { "münzen", 7 } };
     Dictionary<string, float> m_floats = new Dictionary<string, float> { { "volume", 0.75f } };
     Dictionary<string, double> m_doubles = new Dictionary<string, double> { { "playtime", 12345.678 } };
-    Dictionary<string, string> m_strings = new Dictionary<string, string> { { "name", "Ada" }, { "deck", "" } };
+    Dictionary<string, string> m_strings = new Dictionary<string, string> { { "name", "Ada" }, { "deck", "" }, { "städte", "Zürich 😀" } };
 
     void save(bool encrypted)
     {
