@@ -5,7 +5,7 @@
 public class GCIronSource
 {
     /// <summary>
-    /// Consent defaults to given. It is sent to the SDK only once, right after the first init.
+    /// Consent defaults to given. It is sent to the SDK only once, right before the first init.
     /// </summary>
     static bool s_is_gdpr_consent_given = true;
 
@@ -23,11 +23,11 @@ public class GCIronSource
     {
         if(!s_initialized)
         {
+            // Sent before the SDK init call, so the SDK starts with it. A later
+            // set_is_gdpr_consent_given changes only this field and is not forwarded.
+            GCIronSourceAndroid.specify_gdpr_consent(s_is_gdpr_consent_given);
             GCIronSourceAndroid.init(app_key, user_id);
             s_initialized = true;
-            // Sent after the SDK init call. A later set_is_gdpr_consent_given changes only this
-            // field and is not forwarded.
-            GCIronSourceAndroid.specify_gdpr_consent(s_is_gdpr_consent_given);
         }
     }
 

@@ -152,6 +152,7 @@ public class AdAdapterTests : EngineTest
         const string iron_plugin = "com.dalratec.GCIronSourceAndroid.instance.";
         const string mopub_banner = "com.dalratec.GCMoPubBanner.instance.";
         string[] expected = {
+            iron_plugin + "specify_gdpr_consent(" + TermsOfServiceManager.IsGDPRPermissionGranted + ")",
             iron_plugin + "init(ironsource_placeholder, " + UserIDs.get_user_id(UserIDType.UserGUID) + ")",
             iron_plugin + "create_banner(1, main_banner)",
             iron_plugin + "request_interstitial(level_end, level_end, True)",
