@@ -20,6 +20,7 @@ public class NetworkStateManager : Singleton<NetworkStateManager>
 		public Socket Socket;
 		public byte[] Data;
 		public int Flag;
+		public int Received;
 		public bool IsConnectTest;
 	}
 
@@ -530,18 +531,20 @@ public class NetworkStateManager : Singleton<NetworkStateManager>
 		try
 		{
 			NetworkObject network_object = async_result.AsyncState as NetworkObject;
-			// Flag is claimed once by either receive or timeout with CompareExchange, so only one
-			// of them ends the request. A later partial receive sees Flag already set and returns.
+			// Flag is claimed by either receive or timeout with CompareExchange, so only one of
+			// them ends the request. A partial receive gives it back for the next chunk.
 			if ( Interlocked.CompareExchange( ref network_object.Flag, FLAG_RECEIVED, 0 ) != 0 )
 			{
 				return;
 			}
 			
-			int bytes = network_object.Socket.EndReceive( async_result );
+			network_object.Received += network_object.Socket.EndReceive( async_result );
+			int bytes = network_object.Received;
 			// Reads until all 48 bytes are in, placing each chunk after the bytes already
 			// received.
 			if ( bytes < NTP_MESSAGE_SIZE )
 			{
+				network_object.Flag = 0;
 				network_object.Socket.BeginReceive( network_object.Data, bytes, NTP_MESSAGE_SIZE - bytes, SocketFlags.None, on_receive_complete, network_object );
 			}
 			else

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -43,6 +45,36 @@ public class NetworkTests : EngineTest
         restart();
         DateTime saved = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("NetworkStateManager::LastNetworkDate")));
         Assert.InRange((saved - confirmed).TotalSeconds, 0, 6);
+    }
+
+    [Fact]
+    public void a_reply_that_arrives_in_two_parts_is_read_whole()
+    {
+        EngineLoop.RealTime = true;
+        var server = new IPEndPoint(IPAddress.Loopback, free_port());
+        using (var responder = NtpResponder.start(IPAddress.Loopback, server.Port))
+        using (var relay = new UdpClient(new IPEndPoint(IPAddress.Loopback, NtpResponder.PORT)))
+        {
+            // Passes each request to the responder and sends its reply back as 20 bytes, then the rest.
+            new Thread(() =>
+            {
+                var client = new IPEndPoint(IPAddress.Any, 0);
+                try
+                {
+                    while (true)
+                    {
+                        var from = new IPEndPoint(IPAddress.Any, 0);
+                        byte[] packet = relay.Receive(ref from);
+                        if (!from.Equals(server)) { client = from; relay.Send(packet, packet.Length, server); continue; }
+                        relay.Send(packet[..20], 20, client);
+                        relay.Send(packet[20..], packet.Length - 20, client);
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            start_services();
+            Assert.True(EngineLoop.run_until(() => NetworkTime.IsLoginDateSet, 15f), "no date confirmed");
+        }
     }
 
     [Fact]
