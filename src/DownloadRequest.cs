@@ -285,6 +285,10 @@ public class DownloadRequest
     protected virtual void on_failure(string error_message, bool is_canceled)
     {
         m_is_ongoing = false;
+        // Stops the running coroutine before send() starts a new one under the same name, from a
+        // retry or from a failure listener.
+        CoroutineManager.Instance.stop_coroutine(this, CONNECT_COROUTINE_NAME); 
+        m_request.Dispose();
 
         // Post-increment: the check uses the count before this failure. With num_retries 2,
         // failures at counts 0, 1 and 2 retry and the fourth failure is final, so there are up to
@@ -293,17 +297,11 @@ public class DownloadRequest
         {
             this.ErrorMessage = error_message;
             this.Status = is_canceled ? RequestStatus.Canceled : RequestStatus.Failed;
-            // Ended before the callback, as on success, so a listener can call send() again.
-            CoroutineManager.Instance.stop_coroutine(this, CONNECT_COROUTINE_NAME);
-            m_request.Dispose();
 
             invoke_on_failed_event();
         }
         else
         {
-            // Stops the running coroutine before send() starts a new one under the same name.
-            CoroutineManager.Instance.stop_coroutine(this, CONNECT_COROUTINE_NAME); 
-            m_request.Dispose();
             send();
         }
     }

@@ -656,11 +656,11 @@ public static class SaveStateExporter
         //Add the key string data
         for(int index = 0; index < num_entries; ++index)
         {
-            var string_length = System.Text.Encoding.UTF8.GetByteCount(keys[index]);
+            var string_bytes = System.Text.Encoding.UTF8.GetBytes(keys[index]);
+            var string_length = string_bytes.Length;
             var string_length_bytes = System.BitConverter.GetBytes(string_length);
             System.Buffer.BlockCopy(string_length_bytes,0,data_buffer, offset,sizeof(uint));
             offset += sizeof(uint);
-            var string_bytes = System.Text.Encoding.UTF8.GetBytes(keys[index]);
             System.Buffer.BlockCopy(string_bytes,0,data_buffer,offset,string_length);
             offset += string_bytes.Length;
         }
@@ -743,11 +743,11 @@ public static class SaveStateExporter
         var offset = sizeof(uint);
         for(int index = 0; index < values.Count; ++index)
         {
-            uint string_length = (uint)System.Text.Encoding.UTF8.GetByteCount(values[index]);
+            byte[] value_bytes = System.Text.Encoding.UTF8.GetBytes(values[index]);
+            uint string_length = (uint)value_bytes.Length;
             byte[] string_length_bytes = System.BitConverter.GetBytes(string_length);
             System.Buffer.BlockCopy(string_length_bytes,0,data_buffer,offset,sizeof(uint));
             offset += sizeof(uint);
-            byte[] value_bytes = System.Text.Encoding.UTF8.GetBytes(values[index]);
             System.Buffer.BlockCopy(value_bytes,0,data_buffer,offset,(int)string_length);
             offset += value_bytes.Length;
         }
@@ -755,11 +755,11 @@ public static class SaveStateExporter
         //Add the key string data
         for(int index = 0; index < num_entries; ++index)
         {
-            int string_length = System.Text.Encoding.UTF8.GetByteCount(keys[index]);
+            byte[] key_bytes = System.Text.Encoding.UTF8.GetBytes(keys[index]);
+            int string_length = key_bytes.Length;
             byte[] string_length_bytes = System.BitConverter.GetBytes(string_length);
             System.Buffer.BlockCopy(string_length_bytes,0,data_buffer, offset,sizeof(uint));
             offset += sizeof(uint);
-            byte[] key_bytes = System.Text.Encoding.UTF8.GetBytes(keys[index]);
             System.Buffer.BlockCopy(key_bytes,0,data_buffer,offset,string_length);
             offset += key_bytes.Length;
         }
